@@ -1,0 +1,11 @@
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+
+namespace Dalrifen.BookEngine
+{
+    // <summary>
+    // Book notification for removing a bookmark
+    // </summary>
+    [ComVisible(false)]
+    public delegate void _IBookEvents_OnBookmarkRemovingEventHandler([In][MarshalAs(UnmanagedType.Interface)] Book thisBook, [In][MarshalAs(UnmanagedType.Interface)] Bookmark _bookmark);
+}

@@ -1,0 +1,15 @@
+using DLReader.Logic;
+using System.Runtime.InteropServices;
+
+namespace DlReader.Common
+{
+    [ComVisible(true)]
+    public class HtmlInteropClass
+    {
+
+        public void GuardarColor(int valor)
+        {
+            Microsoft.Win32.Registry.SetValue(DLReader.App.keyName, "colorNub", valor);
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Windows;
+using System.Windows.Data;
+
+namespace DLReader.Views
+{
+    internal class BooleansToVisibilityConverter : IMultiValueConverter
+    {
+        /// <summary>
+        /// Returns Visible if any value is true (a logical OR); an empty array gives Collapsed.
+        /// Every value must be a bool, or the cast inside foreach throws.
+        /// </summary>
+        public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            var aux = false;
+            foreach(bool b in values)
+            {
+                aux = aux ? true : b;
+            }
+            return aux ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}
