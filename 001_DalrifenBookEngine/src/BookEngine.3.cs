@@ -15,6 +15,8 @@ namespace Dalrifen.BookEngine
     {
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(2)]
         void Write([In, MarshalAs(UnmanagedType.BStr)] string Text, [In] MessageSeverity severity);
+        [DispId(3)]
+        string OutputFile { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(3)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
     }
 
     [ComImport, Guid("468DE266-F1B1-4C56-8893-CB611A62D988"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
@@ -22,6 +24,8 @@ namespace Dalrifen.BookEngine
     {
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(2)]
         void Init([In] MouseEventType mouseType, [In] MouseButton MouseButton, [In] int x, [In] int y, [In] ModifierFlags modifiers);
+        [DispId(3)]
+        MouseInfo MouseInfo { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(3)] get; }
     }
 
     [ComImport, Guid("8B07F98F-407D-4D75-9F88-576F0E14F578"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
@@ -75,6 +79,10 @@ namespace Dalrifen.BookEngine
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x1c)]
         void SetCSSMediaType([In] int tipo);
+        [DispId(29)]
+        Fit Fit { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(29)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(29)] [param: In] set; }
+        [DispId(30)]
+        uint BkColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(30)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(30)] [param: In] set; }
     }
 
     /// <summary>
@@ -82,7 +90,7 @@ namespace Dalrifen.BookEngine
     /// repeat these slots in this order and the runtime binds each call by position.
     /// </summary>
     [ComImport, Guid("48E53672-E093-415E-B657-F82A851045F2"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
-    public interface IRenderer
+    public interface IRenderer : IDisposable
     {
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(4)]
         void ScrollBy([In] double delta);
@@ -112,6 +120,22 @@ namespace Dalrifen.BookEngine
         void Suspend();
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(20)]
         void Resume();
+        [DispId(1)]
+        double Scroll { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1)] [param: In] set; }
+        [DispId(2)]
+        double ScreenExtent { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(2)] get; }
+        [DispId(3)]
+        double EndPosition { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(3)] get; }
+        [DispId(21)]
+        int PageCount { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(21)] get; }
+        [DispId(22)]
+        int CurrentPage { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(22)] get; }
+        [DispId(23)]
+        Selection Selection { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(23)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(24)]
+        ISurface Surface { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(24)] [param: In, MarshalAs(UnmanagedType.Interface)] set; }
+        [DispId(25)]
+        int BookmarkIcon { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(25)] [param: In, ComAliasName("Dalrifen.BookEngine.INT_PTR")] set; }
     }
 
     [ComImport, Guid("EFBDA340-BD9D-49CC-A47F-C6BEACA2AFBD"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
@@ -163,6 +187,10 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(3)]
         [return: MarshalAs(UnmanagedType.Interface)]
         TOCNode GetChild([In] int index);
+        [DispId(4)]
+        string Title { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(4)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(5)]
+        int ChildCount { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(5)] get; }
     }
 
     /// <summary>
@@ -175,6 +203,18 @@ namespace Dalrifen.BookEngine
     {
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(7)]
         public virtual extern bool Init();
+        [DispId(8)]
+        public virtual extern BookTypes BookTypes { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(8)] [param: In] set; }
+        [DispId(9)]
+        public virtual extern string Product { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(9)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(10)]
+        public virtual extern string ClientVersion { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(10)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(11)]
+        public virtual extern string ClientOS { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(11)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(12)]
+        public virtual extern string ClientLocale { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(12)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(13)]
+        public virtual extern string LibraryPath { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(13)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void Dispose();
     }
@@ -215,6 +255,11 @@ namespace Dalrifen.BookEngine
         public virtual extern void DeleteBook([In] int index);
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(11)]
         public virtual extern void Clear();
+        [DispId(12)]
+        public virtual extern int BookCount { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(12)] get; }
+        public virtual extern event _ILibraryEvents_OnBookAddedEventHandler OnBookAdded;
+        public virtual extern event _ILibraryEvents_OnBookRemovedEventHandler OnBookRemoved;
+        public virtual extern event _ILibraryEvents_OnProgressLoadingEventHandler OnProgressLoading;
     }
 
     [ComImport, Guid("F0078F0D-58A4-4FB2-BC6F-931F6FBFEC87"), TypeLibType(TypeLibTypeFlags.FCanCreate), ClassInterface(ClassInterfaceType.None)]
@@ -222,6 +267,8 @@ namespace Dalrifen.BookEngine
     {
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(2)]
         public virtual extern void Write([In, MarshalAs(UnmanagedType.BStr)] string Text, [In] MessageSeverity severity);
+        [DispId(3)]
+        public virtual extern string OutputFile { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(3)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
     }
 
     /// <summary>
@@ -267,6 +314,8 @@ namespace Dalrifen.BookEngine
     {
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(2)]
         public virtual extern void Init([In] MouseEventType mouseType, [In] MouseButton MouseButton, [In] int x, [In] int y, [In] ModifierFlags modifiers);
+        [DispId(3)]
+        public virtual extern MouseInfo MouseInfo { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(3)] get; }
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void Dispose();
     }
@@ -330,8 +379,34 @@ namespace Dalrifen.BookEngine
         public virtual extern void Resume();
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x1c)]
         public virtual extern void SetCSSMediaType([In] int tipo);
+        [DispId(1)]
+        public virtual extern double Scroll { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1)] [param: In] set; }
+        [DispId(2)]
+        public virtual extern double ScreenExtent { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(2)] get; }
+        [DispId(3)]
+        public virtual extern double EndPosition { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(3)] get; }
+        [DispId(21)]
+        public virtual extern int PageCount { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(21)] get; }
+        [DispId(22)]
+        public virtual extern int CurrentPage { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(22)] get; }
+        [DispId(23)]
+        public virtual extern Selection Selection { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(23)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(24)]
+        public virtual extern ISurface Surface { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(24)] [param: In, MarshalAs(UnmanagedType.Interface)] set; }
+        [DispId(25)]
+        public virtual extern int BookmarkIcon { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(25)] [param: In, ComAliasName("Dalrifen.BookEngine.INT_PTR")] set; }
+        [DispId(29)]
+        public virtual extern Fit Fit { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(29)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(29)] [param: In] set; }
+        [DispId(30)]
+        public virtual extern uint BkColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(30)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(30)] [param: In] set; }
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void Dispose();
+        public virtual extern event _IRendererEvents_OnScreenChangedEventHandler OnScreenChanged;
+        public virtual extern event _IRendererEvents_OnScrollChangedEventHandler OnScrollChanged;
+        public virtual extern event _IRendererEvents_OnPageChangedEventHandler OnPageChanged;
+        public virtual extern event _IRendererEvents_OnFitChangedEventHandler OnFitChanged;
+        public virtual extern event _IRendererEvents_OnLinkRequestedEventHandler OnLinkRequested;
+        public virtual extern event _IRendererEvents_OnSelectionChangedEventHandler OnSelectionChanged;
     }
 
     /// <summary>
@@ -391,6 +466,8 @@ namespace Dalrifen.BookEngine
     [ComImport, Guid("526049A8-B47C-433E-9AC3-980D1936F779"), ClassInterface(ClassInterfaceType.None)]
     public class SearchResultClass : ISearchResult, SearchResult, IDisposable, INavigatable
     {
+        [DispId(1)]
+        public virtual extern int PageIndex { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1)] get; }
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void Dispose();
     }
@@ -409,5 +486,6 @@ namespace Dalrifen.BookEngine
         public virtual extern void UpdateVisibleResults([In, MarshalAs(UnmanagedType.Interface)] BaseRenderer renderer, [In, MarshalAs(UnmanagedType.Interface)] SearchResult Active, [In] SearchFlags flags);
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void Dispose();
+        public virtual extern event _ISearcherEvents_OnReportSearchProgressEventHandler OnReportSearchProgress;
     }
 }

@@ -73,12 +73,34 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(20)]
         public virtual extern void Resume();
+        [DispId(1)]
+        public virtual extern double Scroll { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1)] [param: In()] set; }
+        [DispId(2)]
+        public virtual extern double ScreenExtent { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(2)] get; }
+        [DispId(3)]
+        public virtual extern double EndPosition { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(3)] get; }
+        [DispId(21)]
+        public virtual extern int PageCount { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(21)] get; }
+        [DispId(22)]
+        public virtual extern int CurrentPage { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(22)] get; }
+        [DispId(23)]
+        public virtual extern Selection Selection { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(23)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(24)]
+        public virtual extern ISurface Surface { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(24)] [param: In(), MarshalAs(UnmanagedType.Interface)] set; }
+        [DispId(25)]
+        public virtual extern int BookmarkIcon { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(25)] [param: In(), ComAliasName("Dalrifen.BookEngine.INT_PTR")] set; }
         /// <summary>
         /// No DispId here. Dispose is reached through System.IDisposable, not through the dispatch
         /// table.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _IRendererEvents_OnScreenChangedEventHandler OnScreenChanged;
+        public virtual extern event _IRendererEvents_OnScrollChangedEventHandler OnScrollChanged;
+        public virtual extern event _IRendererEvents_OnPageChangedEventHandler OnPageChanged;
+        public virtual extern event _IRendererEvents_OnFitChangedEventHandler OnFitChanged;
+        public virtual extern event _IRendererEvents_OnLinkRequestedEventHandler OnLinkRequested;
+        public virtual extern event _IRendererEvents_OnSelectionChangedEventHandler OnSelectionChanged;
     }
 
 
@@ -144,8 +166,20 @@ namespace Dalrifen.BookEngine
         [DispId(18)]
         [return: MarshalAs(UnmanagedType.Interface)]
         public virtual extern Searcher CreateSearcher();
+        [DispId(19)]
+        public virtual extern TOCNode TOCRoot { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(19)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(20)]
+        public virtual extern PageProgressionDirection PageProgressionDirection { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(20)] get; }
+        [DispId(21)]
+        public virtual extern BookError Error { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(21)] [return: MarshalAs(UnmanagedType.Interface)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _IBookEvents_OnOpenReportEventHandler OnOpenReport;
+        public virtual extern event _IBookEvents_OnPasswordRequestEventHandler OnPasswordRequest;
+        public virtual extern event _IBookEvents_OnProgressNotificationEventHandler OnProgressNotification;
+        public virtual extern event _IBookEvents_OnReportErrorEventHandler OnReportError;
+        public virtual extern event _IBookEvents_OnBookmarkAddedEventHandler OnBookmarkAdded;
+        public virtual extern event _IBookEvents_OnBookmarkRemovingEventHandler OnBookmarkRemoving;
     }
 
 
@@ -161,6 +195,10 @@ namespace Dalrifen.BookEngine
         [DispId(4)]
         [return: MarshalAs(UnmanagedType.BStr)]
         public virtual extern string getParameterItem([In()] uint index);
+        [DispId(5)]
+        public virtual extern Errors Code { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(5)] get; }
+        [DispId(6)]
+        public virtual extern ErrorSeverity ErrorSeverity { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(6)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
     }
@@ -216,6 +254,8 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(5)]
         public virtual extern void Close();
+        [DispId(6)]
+        public virtual extern bool IsExist { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(6)] get; }
     }
 
 
@@ -251,8 +291,14 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(10)]
         public virtual extern void Init();
+        [DispId(11)]
+        public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+        [DispId(12)]
+        public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
     }
 
 
@@ -286,6 +332,16 @@ namespace Dalrifen.BookEngine
         [DispId(10)]
         [return: MarshalAs(UnmanagedType.Interface)]
         public virtual extern CloudReadingLocation GetReadingLocation([In()] int index);
+        [DispId(11)]
+        public virtual extern bool IsValid { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+        [DispId(12)]
+        public virtual extern string BookPath { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(13)]
+        public virtual extern bool IsMediaUploaded { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] get; }
+        [DispId(14)]
+        public virtual extern bool IsMetadataUploaded { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(14)] get; }
+        [DispId(15)]
+        public virtual extern int ReadingLocationCount { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(15)] get; }
     }
 
 
@@ -302,8 +358,14 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(10)]
         public virtual extern void Init([In()] [MarshalAs(UnmanagedType.Interface)] BookDescription Description, [In()] CloudBookInfo infoType);
+        [DispId(11)]
+        public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+        [DispId(12)]
+        public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
     }
 
 
@@ -320,8 +382,14 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(10)]
         public virtual extern void Init();
+        [DispId(11)]
+        public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+        [DispId(12)]
+        public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
     }
 
 
@@ -338,8 +406,14 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(10)]
         public virtual extern void Init([In()] [MarshalAs(UnmanagedType.Interface)] DRMActivation activation, [In()] System.DateTime since, [In()] int limit, [In()] int skip);
+        [DispId(11)]
+        public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+        [DispId(12)]
+        public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
     }
 
 
@@ -356,8 +430,14 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(10)]
         public virtual extern void Init([In()] [MarshalAs(UnmanagedType.Interface)] BookDescription Description, [In()] CloudBookInfo infoType, [Optional()] [DefaultParameterValue(false)] [In()] bool overwriteData);
+        [DispId(11)]
+        public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+        [DispId(12)]
+        public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
     }
 
 
@@ -375,6 +455,12 @@ namespace Dalrifen.BookEngine
         [DispId(5)]
         [return: MarshalAs(UnmanagedType.Interface)]
         public virtual extern INavigatable AsNavigatable([In()] [MarshalAs(UnmanagedType.Interface)] Book Book);
+        [DispId(6)]
+        public virtual extern bool IsOurs { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(6)] get; }
+        [DispId(7)]
+        public virtual extern System.DateTime LastReadTime { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(7)] get; }
+        [DispId(8)]
+        public virtual extern double PageNumber { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(8)] get; }
     }
 
 
@@ -387,8 +473,14 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(6)]
         public virtual extern void Cancel();
+        [DispId(11)]
+        public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+        [DispId(12)]
+        public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
     }
 
 
@@ -476,8 +568,18 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(10)]
         public virtual extern void Init([In()] [MarshalAs(UnmanagedType.BStr)] string userID, [In()] [MarshalAs(UnmanagedType.BStr)] string operatorURL, [Optional()] [DefaultParameterValue("")] [In()] [MarshalAs(UnmanagedType.BStr)] string titleBook);
+        [DispId(11)]
+        public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+        [DispId(12)]
+        public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
+        [DispId(13)]
+        public virtual extern bool Synchronous { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] [param: In()] set; }
+        [DispId(14)]
+        public virtual extern string FollowUpURL { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(14)] [return: MarshalAs(UnmanagedType.BStr)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _IDRMRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _IDRMRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
     }
 
 
@@ -496,6 +598,10 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(4)]
         public virtual extern void Reset();
+        [DispId(5)]
+        public virtual extern bool IsValid { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(5)] get; }
+        [DispId(6)]
+        public virtual extern string UserName { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(6)] [return: MarshalAs(UnmanagedType.BStr)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
     }
@@ -514,8 +620,16 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(10)]
         public virtual extern void Init([In()] [MarshalAs(UnmanagedType.BStr)] string user, [In()] [ComAliasName("Dalrifen.BookEngine.INT_PTR")] int password, [Optional()] [DefaultParameterValue("AdobeID")] [In()] [MarshalAs(UnmanagedType.BStr)] string authProvider, [Optional()] [DefaultParameterValue(false)] [In()] bool allCredentials);
+        [DispId(11)]
+        public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+        [DispId(12)]
+        public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
+        [DispId(13)]
+        public virtual extern bool Synchronous { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] [param: In()] set; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _IDRMRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _IDRMRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
     }
 
 
@@ -532,7 +646,15 @@ namespace Dalrifen.BookEngine
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(10)]
         public virtual extern void Init([In()] [MarshalAs(UnmanagedType.BStr)] string acsmContent);
+        [DispId(11)]
+        public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+        [DispId(12)]
+        public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
+        [DispId(13)]
+        public virtual extern bool Synchronous { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] [param: In()] set; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Dispose();
+        public virtual extern event _IDRMRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _IDRMRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
     }
 }

@@ -27,10 +27,18 @@ namespace Dalrifen.BookEngine
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(10)]
 		public virtual extern void Init();
+		[DispId(11)]
+		public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+		[DispId(12)]
+		public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
+		[DispId(13)]
+		public virtual extern bool Synchronous { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] [param: In] set; }
 		/// <summary>
 		/// Dispose has no DispId. It is reached through the IDisposable contract, not by dispatch.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		public virtual extern void Dispose();
+		public virtual extern event _IDRMRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+		public virtual extern event _IDRMRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
 	}
 }

@@ -27,11 +27,29 @@ namespace Dalrifen.BookEngine
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(10)]
 		public virtual extern void Init([In, MarshalAs(UnmanagedType.BStr)] string acsm);
+		[DispId(11)]
+		public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+		[DispId(12)]
+		public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
+		[DispId(13)]
+		public virtual extern bool Synchronous { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] [param: In] set; }
+		[DispId(14)]
+		public virtual extern string BookPath { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(14)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+		[DispId(15)]
+		public virtual extern string FulfillmentId { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(15)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+		[DispId(16)]
+		public virtual extern string Returnable { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(16)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+		[DispId(17)]
+		public virtual extern string Expiration { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(17)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+		[DispId(18)]
+		public virtual extern string OperatorURL { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(18)] [return: MarshalAs(UnmanagedType.BStr)] get; }
 		/// <summary>
 		/// Dispose has no DispId, so scripting clients that use only IDispatch cannot call it by
 		/// dispatch ID.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		public virtual extern void Dispose();
+		public virtual extern event _IDRMRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+		public virtual extern event _IDRMRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
 	}
 }

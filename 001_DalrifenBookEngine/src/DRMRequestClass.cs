@@ -19,10 +19,18 @@ namespace Dalrifen.BookEngine
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(6)]
 		public virtual extern void Cancel();
+		[DispId(11)]
+		public virtual extern bool HasErrors { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(11)] get; }
+		[DispId(12)]
+		public virtual extern Errors ErrorCode { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(12)] get; }
+		[DispId(13)]
+		public virtual extern bool Synchronous { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(13)] [param: In] set; }
 		/// <summary>
 		/// Cancel and Dispose are the only members shared by every request class.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		public virtual extern void Dispose();
+		public virtual extern event _IDRMRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+		public virtual extern event _IDRMRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
 	}
 }

@@ -19,5 +19,13 @@ namespace Dalrifen.BookEngine
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(5)]
 		public virtual extern void DispatchBackgroundTasks();
+		[DispId(6)]
+		public virtual extern Library Library { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(6)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+		[DispId(7)]
+		public virtual extern DRMScheduler DRMScheduler { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(7)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+		[DispId(8)]
+		public virtual extern CloudScheduler CloudScheduler { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(8)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+		[DispId(9)]
+		public virtual extern DRMActivation CurrentActivation { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(9)] [return: MarshalAs(UnmanagedType.Interface)] get; }
 	}
 }

@@ -92,8 +92,32 @@ namespace Dalrifen.BookEngine
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(0x1b)]
 		public virtual extern void SetCSSMediaType([In] int tipo);
+		[DispId(1)]
+		public virtual extern double Scroll { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1)] [param: In] set; }
+		[DispId(2)]
+		public virtual extern double ScreenExtent { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(2)] get; }
+		[DispId(3)]
+		public virtual extern double EndPosition { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(3)] get; }
+		[DispId(21)]
+		public virtual extern int PageCount { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(21)] get; }
+		[DispId(22)]
+		public virtual extern int CurrentPage { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(22)] get; }
+		[DispId(23)]
+		public virtual extern Selection Selection { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(23)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+		[DispId(24)]
+		public virtual extern ISurface Surface { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(24)] [param: In, MarshalAs(UnmanagedType.Interface)] set; }
+		[DispId(25)]
+		public virtual extern int BookmarkIcon { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(25)] [param: In, ComAliasName("Dalrifen.BookEngine.INT_PTR")] set; }
+		[DispId(29)]
+		public virtual extern double FontSize { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(29)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(29)] [param: In] set; }
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		public virtual extern void Dispose();
+		public virtual extern event _IRendererEvents_OnScreenChangedEventHandler OnScreenChanged;
+		public virtual extern event _IRendererEvents_OnScrollChangedEventHandler OnScrollChanged;
+		public virtual extern event _IRendererEvents_OnPageChangedEventHandler OnPageChanged;
+		public virtual extern event _IRendererEvents_OnFitChangedEventHandler OnFitChanged;
+		public virtual extern event _IRendererEvents_OnLinkRequestedEventHandler OnLinkRequested;
+		public virtual extern event _IRendererEvents_OnSelectionChangedEventHandler OnSelectionChanged;
   }
 
 }

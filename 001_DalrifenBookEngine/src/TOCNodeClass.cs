@@ -21,5 +21,9 @@ namespace Dalrifen.BookEngine
         [DispId(3)]
         [return: MarshalAs(UnmanagedType.Interface)]
         public extern virtual TOCNode GetChild([In] int index);
+        [DispId(4)]
+        public virtual extern string Title { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(4)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(5)]
+        public virtual extern int ChildCount { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(5)] get; }
     }
 }

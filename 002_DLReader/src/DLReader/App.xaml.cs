@@ -7,14 +7,9 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Security.Principal;
-using BookEngine;
-using DLReader.Associations;
-using DLReader.BookshelfImport;
 using DLReader.Common;
 using DLReader.Configuration;
 using DLReader.Controls;
-using DLReader.Drawing;
-using DLReader.Messages;
 using DLReader.Presentation;
 using DLReader.Presentation.Associations;
 using DLReader.Logic;
@@ -22,7 +17,6 @@ using DLReader.Properties;
 using System.Xml.XPath;
 using System.Drawing;
 using System.Collections.Generic;
-using DLReader.Views.UserControls;
 using System.Diagnostics;
 using DLReader.Views;
 
@@ -35,7 +29,6 @@ using System.Runtime.InteropServices;
 using Newtonsoft.Json;
 using DLReader.Resources;
 using DLReader.Localization;
-using DLReader.Common.dlreader_nameSpace;
 
 namespace DLReader
 {

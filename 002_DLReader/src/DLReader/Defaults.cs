@@ -18,7 +18,7 @@ namespace DLReader
     {
       get
       {
-        return Resources.Book;
+        return Properties.Resources.Book;
       }
     }
 

@@ -83,7 +83,7 @@ namespace DLReader
 
 		public PixelLayout PixelLayout
 		{
-			get { return PixelLayout.ARGBPackedInteger8;} // Bgr32
+			get { return PixelLayout.Bgrx;} // Bgr32
 		}
 
 		/// <summary>

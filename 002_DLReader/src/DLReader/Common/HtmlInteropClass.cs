@@ -1,7 +1,7 @@
 using DLReader.Logic;
 using System.Runtime.InteropServices;
 
-namespace DlReader.Common
+namespace DLReader.Common
 {
     [ComVisible(true)]
     public class HtmlInteropClass

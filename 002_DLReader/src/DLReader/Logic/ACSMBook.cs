@@ -17,8 +17,8 @@ namespace DLReader.Logic
 	public partial class ACSMBook : BookBase
 	{
 		/// <summary>
-		/// Progress reports stop below this value, so listeners see at most 99 and learn of
-		/// completion only through the load report.
+		/// The engine's progress reports stop below this value, so listeners see at most 99 from it;
+		/// FulfillBook itself sends this value once fulfilment has ended.
 		/// </summary>
 		private const int COMPLETION_PERCENT = 100;
 
@@ -84,6 +84,21 @@ namespace DLReader.Logic
 			this.library = library;
 		}
 
+		/// <summary>
+		/// A voucher just added to the library takes its properties and thumbnail from the file; one
+		/// loaded with the library only reads its resource id.
+		/// </summary>
+		public ACSMBook(BookDescription description, Library library, bool justAdded)
+			: this(description.Url, library)
+		{
+			this.description = description;
+			description.OnPropertiesChange += description_PropertiesChanged;
+			if (justAdded)
+				LoadProperties(path);
+			else
+				CargarRecurso(path);
+		}
+
 		#region BookBase members
 		public override BookError Error
 		{
@@ -129,13 +144,13 @@ namespace DLReader.Logic
 				RemoveFile();
 
 				// notify that fulfillment is done
-				RaiseLoadReport(BookLoadState.FulfillmentComplete);
+				RaiseLoadReport(BookLoadState.Succeeded);
 			}
 			else
 			{
 				// The cancel flag is reported once and then cleared, so a later load of the same
 				// book is not wrongly seen as cancelled.
-				RaiseLoadReport(canceled ? BookLoadState.LoadCancelled : BookLoadState.LoadFailed);
+				RaiseLoadReport(canceled ? BookLoadState.Canceled : BookLoadState.Failed);
 				canceled = false;
 			}
 		}
@@ -171,13 +186,48 @@ namespace DLReader.Logic
 				request.Init(ReadAcsmFile(path) ?? string.Empty);
 				var req = request as DRMRequest;
 				ProcessRequest(req);
-				if (request.ErrorCode != Errors.getApplicationError)
+				if (request.ErrorCode != Errors.APPLICATION_ERROR)
 				{
 					res = !request.HasErrors;
 					UpdateErrorFromRequest(req);
 				}
 			}
 			return res;
+		}
+
+		/// <summary>
+		/// Fulfils the voucher synchronously and returns the url of the fulfilled book, which the
+		/// engine has added to its library, or null on error or cancel. Listeners get progress 0
+		/// first and 100 at the end, with the engine's progress in between.
+		/// </summary>
+		private string FulfillBook()
+		{
+			string result = null;
+			if (ProgressReport != null)
+				ProgressReport(this, 0);
+
+			using (var request = new DRMFulfillmentRequestClass())
+			{
+				fulfillmentRequest = request;
+				fulfillmentRequest.OnRequestProgress += OnRequestProgress;
+				request.Init(ReadAcsmFile(path) ?? string.Empty);
+				var req = request as DRMRequest;
+				ProcessRequest(req);
+				fulfillmentRequest.OnRequestProgress -= OnRequestProgress;
+				UpdateErrorFromRequest(req);
+				if (!req.HasErrors && !canceled)
+				{
+					result = fulfillmentRequest.BookPath;
+					fulfillmentId = fulfillmentRequest.FulfillmentId;
+					retornable = fulfillmentRequest.Returnable;
+					expiration = fulfillmentRequest.Expiration;
+					operatorURL = fulfillmentRequest.OperatorURL;
+				}
+			}
+
+			if (ProgressReport != null)
+				ProgressReport(this, COMPLETION_PERCENT);
+			return result;
 		}
 
 		public void RemoveFile()
@@ -321,7 +371,7 @@ namespace DLReader.Logic
 
 		private void OnRequestProgress(ProgressInfoType infoType, double progress)
 		{
-			if (infoType == ProgressInfoType.Progress)
+			if (infoType == ProgressInfoType.Downloading)
 			{
 				// The engine reports progress as a fraction; 0.425 becomes 42 because the cast
 				// truncates.
@@ -378,7 +428,7 @@ namespace DLReader.Logic
 
 		private void UpdateErrorFromRequest(DRMRequest request)
 		{
-			lastError = new BookError(request.ErrorCode, request.HasErrors ? ErrorSeverity.ReadBook : ErrorSeverity.NoError,
+			lastError = new BookError(request.ErrorCode, request.HasErrors ? ErrorSeverity.Error : ErrorSeverity.Silence,
 									  request.HasErrors ? path : string.Empty);
 		}
 	}

@@ -11,7 +11,7 @@ namespace DLReader.Logic
     public delegate void BookErrorHandler(BookBase book, BookError error);
 
     /// <summary>
-    /// Ok is fixed at 0, so default(BookState) is Ok; the rest take 1 to 4 in order.
+    /// Ok is fixed at 0, so default(BookState) is Ok; the rest take 1 to 5 in order.
     /// </summary>
     public enum BookState
     {
@@ -19,6 +19,7 @@ namespace DLReader.Logic
         LocalFailed,
         RemoteDownloading,
         RemoteFailed,
-        RemoteAvailable
+        RemoteAvailable,
+        Local
     }
 }

@@ -74,8 +74,8 @@ namespace DLReader.Logic
         BookError error = Error;
         // An error counts only when both its severity and its code are non-Null. Error must not
         // return null.
-        return (error.Severity != BookErrorSeverity.Null) 
-          && (error.Code != Errors.Null);
+        return (error.Severity != ErrorSeverity.Silence) 
+          && (error.Code != Errors.NO_ERRORS);
       }
     }
 

@@ -15,8 +15,8 @@ namespace DLReader.Logic
 
 		public BookError()
 		{
-			code = Errors.getNoError;
-			severity = ErrorSeverity.NoError;
+			code = Errors.NO_ERRORS;
+			severity = ErrorSeverity.Silence;
 		}
 
 		public BookError(Errors code, ErrorSeverity errorSeverity, string errorParams)

@@ -1,4 +1,3 @@
-using DLReader.Logic.Utils;
 using Newtonsoft.Json;
 using Dalrifen.BookEngine;
 

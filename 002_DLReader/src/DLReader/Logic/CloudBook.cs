@@ -26,6 +26,20 @@ namespace DLReader.Logic
 		private BookError lastError = null;
 		
 		
+		/// <summary>
+		/// A cloud book waits in RemoteAvailable until it is downloaded; one just added to the
+		/// library fetches its thumbnail at once.
+		/// </summary>
+		public CloudBook(BookDescription description, Library library, bool justAdded)
+		{
+			this.description = description;
+			this.library = library;
+			description.OnPropertiesChange += description_PropertiesChanged;
+			State = BookState.RemoteAvailable;
+			if (justAdded && !description.Thumbnail.IsExist)
+				DownloadAndSetThumbnail();
+		}
+
 		public override BookDescription Description
 		{
 			get { return description; }
@@ -96,6 +110,64 @@ namespace DLReader.Logic
 			canceled = true;
 		}
 
+		private void DownloadAndSetThumbnail()
+		{
+			cloudThumbnailRequest = new CloudGetBookDataRequestClass();
+			cloudThumbnailRequest.Init(description, CloudBookInfo.Thumbnail);
+			cloudThumbnailRequest.OnRequestComplete += OnThumbnailRequestComplete;
+			ScheduleRequest(cloudThumbnailRequest as CloudRequest);
+		}
+
+		/// <summary>
+		/// A failed thumbnail does not stop the media download that Load left pending.
+		/// </summary>
+		private void OnThumbnailRequestComplete(CloudRequest request, Errors errorCode)
+		{
+			cloudThumbnailRequest = null;
+			if (!request.HasErrors)
+				RaiseThumbnailChanged();
+			if (!pendingMediaDownload)
+				return;
+			pendingMediaDownload = false;
+			if (canceled)
+			{
+				State = BookState.RemoteAvailable;
+				canceled = false;
+			}
+			else
+				DownloadBookMedia();
+		}
+
+		private void DownloadBookMedia()
+		{
+			cloudMediaRequest = new CloudGetBookDataRequestClass();
+			cloudMediaRequest.Init(description, CloudBookInfo.Media);
+			cloudMediaRequest.OnRequestComplete += OnMediaRequestComplete;
+			ScheduleRequest(cloudMediaRequest as CloudRequest);
+		}
+
+		/// <summary>
+		/// Once the media is here the library replaces this entry with a book of the library; a
+		/// cancelled download may be started again, a failed one is reported.
+		/// </summary>
+		private void OnMediaRequestComplete(CloudRequest request, Errors errorCode)
+		{
+			cloudMediaRequest = null;
+			UpdateErrorFromRequest(request);
+			if (canceled)
+			{
+				State = BookState.RemoteAvailable;
+				canceled = false;
+			}
+			else if (request.HasErrors)
+			{
+				State = BookState.RemoteFailed;
+				RaiseErrorReport();
+			}
+			else
+				library.ReplaceBook(this, BookPath);
+		}
+
 		private void ScheduleRequest(CloudRequest request)
 		{
 			var cloudScheduler = new Engine().CloudScheduler;
@@ -104,7 +176,7 @@ namespace DLReader.Logic
 
 		private void UpdateErrorFromRequest(CloudRequest request)
 		{
-			lastError = new BookError(request.ErrorCode, request.HasErrors ? ErrorSeverity.ReadBook : ErrorSeverity.NoError,
+			lastError = new BookError(request.ErrorCode, request.HasErrors ? ErrorSeverity.Error : ErrorSeverity.Silence,
 									  string.Empty);
 		}
 

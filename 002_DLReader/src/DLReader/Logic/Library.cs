@@ -13,7 +13,7 @@ namespace DLReader.Logic {
         public event BookDelegate BookAdded;
         public event BookDelegate BookRemoved;
         public event BookReplaceDelegate BookReplaced;
-        private static readonly Dictionary<string, BookTypes> bookTypes = new Dictionary<string, BookTypes> {{".pdf", BookTypes.kPDFBook}, {".epub", BookTypes.kEPubBook}};
+        private static readonly Dictionary<string, BookTypes> bookTypes = new Dictionary<string, BookTypes> {{".pdf", BookTypes.Pdf}, {".epub", BookTypes.Epub}};
         private const string AcsmExtension = ".acsm";
         private bool isLoaded;
 
@@ -32,7 +32,7 @@ namespace DLReader.Logic {
         }
 
         public static bool IsBookSupported(string path) {
-            return IsAcsmFile(path) || BookTypeByExtension(path) != BookTypes.kUnknownBook;
+            return IsAcsmFile(path) || BookTypeByExtension(path) != BookTypes.None;
         }
 
         public static bool IsAcsmFile(string path) {
@@ -54,6 +54,21 @@ namespace DLReader.Logic {
             }
 
             isLoaded = true;
+        }
+
+        // Undoes Load: the engine events are released and the list is emptied, so a later Load
+        // starts over.
+        public void Finish() {
+            libraryInternal.OnBookAdded -= BookAddedInternal;
+            libraryInternal.OnBookRemoved -= BookRemovedInternal;
+            books.Clear();
+            descrMap.Clear();
+            isLoaded = false;
+        }
+
+        private void Subscribe() {
+            libraryInternal.OnBookAdded += BookAddedInternal;
+            libraryInternal.OnBookRemoved += BookRemovedInternal;
         }
 
         // Adds existing book to the library, reuses internal ILibrary::AddBook
@@ -92,7 +107,7 @@ namespace DLReader.Logic {
         public bool RemoveBook(BookBase book) {
             Logger.LogInfo(this, "RemoveBook: enter. Book={0}", book.GetType());
             var storageType = book.Description.StorageType;
-            if(BookStorageType.kCloudBook == storageType ) {
+            if(BookStorageType.Remote == storageType ) {
                 CloudBookMetadata metadata = new CloudBookMetadataClass();
                 metadata.Init(book.Description);
                 // A valid cloud book with no local media file has nothing to delete, so removal is
@@ -135,10 +150,10 @@ namespace DLReader.Logic {
             try {
                 string pstr = Path.GetExtension(path) ?? string.Empty;
                 // The extension is lower-cased so ".PDF" maps like ".pdf"; any other extension, or
-                // none, throws KeyNotFoundException and becomes kUnknownBook.
+                // none, throws KeyNotFoundException and becomes None.
                 ext = bookTypes[pstr.ToLower()];
             } catch (KeyNotFoundException) {
-                ext = BookTypes.kUnknownBook;
+                ext = BookTypes.None;
             }
             return ext;
         }
@@ -160,7 +175,7 @@ namespace DLReader.Logic {
                 // it through BookReplaced instead.
                 AddBookItem(book2, false);
                 OnReplaceBook(book, book2);
-            } else if (book is LocalBook && book.Description.StorageType == BookStorageType.kCloudBook) {
+            } else if (book is LocalBook && book.Description.StorageType == BookStorageType.Remote) {
                 var book3 = CreateBook(book.Description, false);
 
                 AddBookItem(book3, false);
@@ -248,7 +263,7 @@ namespace DLReader.Logic {
             if (index < 0) return false;
             // Cloud-stored books are removed without a BookRemoved event, because RemoveBook may
             // follow with a BookReplaced for the same title.
-            RemoveBookItem(book, book.Description.StorageType != BookStorageType.kCloudBook);
+            RemoveBookItem(book, book.Description.StorageType != BookStorageType.Remote);
             libraryInternal.DeleteBook(index);
             return true;
         }
@@ -257,7 +272,7 @@ namespace DLReader.Logic {
         private BookBase CreateBook(BookDescription descr, bool justAdded) {
             BookBase book;
             Logger.LogInfo(this, "CreateBook enter");
-            if (descr.StorageType == BookStorageType.kCloudBook) {
+            if (descr.StorageType == BookStorageType.Remote) {
                 CloudBookMetadata metadata = new CloudBookMetadataClass();
                 metadata.Init(descr);
                 // An empty BookPath means only the cloud copy exists; otherwise the book has local

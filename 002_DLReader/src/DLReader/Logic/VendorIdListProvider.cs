@@ -13,7 +13,7 @@ namespace DLReader.Logic
     internal sealed class VendorIdListProvider
     {
         // адрес сервера
-        private static readonly string serverUri = "http://adeactivate.adobe.com/adept/AuthenticationServiceInfo";
+        private static readonly string serverUri = Resources.Recursos.vendorIdListUrl;
 
         // Таймер, отслеживающий время ожидания скачивания списка
         private System.Timers.Timer timer;

@@ -137,7 +137,7 @@ namespace DLReader.Presentation
         //
         return Color.FromArgb
         (
-          (int)this.Renderer.getHighlightColor(HighlightType.BookmarkHighlight)
+          (int)this.Renderer.getHighlightColor(HighlightType.Annotation)
         );
       }
       set
@@ -147,7 +147,7 @@ namespace DLReader.Presentation
         // No conversion needed.
         //
         this.Configuration.HighlightColor = value.ToArgb();
-        this.Renderer.setHighlightColor(HighlightType.BookmarkHighlight, (uint)value.ToArgb());
+        this.Renderer.setHighlightColor(HighlightType.Annotation, (uint)value.ToArgb());
       }
     }
 
@@ -201,7 +201,7 @@ namespace DLReader.Presentation
     public void OnMouseDown(int x, int y)
     {
       using (MouseEvent mouseEvent = this.ProcessMouseEvent(
-        MouseEventType.MouseDown, x, y, ModifierFlags.Nothing))
+        MouseEventType.Down, x, y, ModifierFlags.NoModifier))
       {
       }
     }
@@ -209,7 +209,7 @@ namespace DLReader.Presentation
     public void OnMouseUp(int x, int y)
     {
       using (MouseEvent mouseEvent = this.ProcessMouseEvent(
-        MouseEventType.MouseUp, x, y, ModifierFlags.Nothing))
+        MouseEventType.Up, x, y, ModifierFlags.NoModifier))
       {
       }
     }
@@ -218,10 +218,10 @@ namespace DLReader.Presentation
     {
       // Dragging with the left button is sent to the engine as a Shift-modified move.
       using (MouseEvent mouseEvent = this.ProcessMouseEvent(
-        MouseEventType.MouseMove,
+        MouseEventType.Move,
         x,
         y,
-        (leftButtonPressed == true) ? ModifierFlags.ShiftKey : ModifierFlags.Nothing))
+        (leftButtonPressed == true) ? ModifierFlags.Shift : ModifierFlags.NoModifier))
       {
         // Null means the event was not processed: no renderer, events disabled, or a scroll drag
         // in progress.
@@ -236,7 +236,7 @@ namespace DLReader.Presentation
     public BookmarkPresentation GetHighlightAt(int x, int y)
     {
       IVisualObject visualObject = HasRenderer ?
-        this.Renderer.GetVisualObject(x, y, VisualObjectTypes.Highlight) : null;
+        this.Renderer.GetVisualObject(x, y, VisualObjectTypes.HighlightBox) : null;
 
       return (visualObject != null) ?
         new BookmarkPresentation(visualObject as Bookmark) :
@@ -251,7 +251,7 @@ namespace DLReader.Presentation
     public Selection GetSelectionAt(int x, int y)
     {
       return HasRenderer ?
-        this.Renderer.GetVisualObject(x, y, VisualObjectTypes.Selection) as Selection :
+        this.Renderer.GetVisualObject(x, y, VisualObjectTypes.SelectionBox) as Selection :
         null;
     }
 
@@ -404,6 +404,29 @@ namespace DLReader.Presentation
       }
     }
 
+    /// <summary>
+    /// The renderer's engine events reach the handlers below through its event interface.
+    /// </summary>
+    private void SubscribeRenderer()
+    {
+      _IRendererEvents_Event rendererEvents = (_IRendererEvents_Event)this.Renderer;
+      rendererEvents.OnScreenChanged += OnRendererScreenChanged;
+      rendererEvents.OnScrollChanged += OnRendererScrollChanged;
+      rendererEvents.OnPageChanged += OnRendererPageChanged;
+      rendererEvents.OnFitChanged += OnRendererFitChanged;
+      rendererEvents.OnLinkRequested += OnLinkRequested;
+    }
+
+    private void UnsubscribeRenderer()
+    {
+      _IRendererEvents_Event rendererEvents = (_IRendererEvents_Event)this.Renderer;
+      rendererEvents.OnScreenChanged -= OnRendererScreenChanged;
+      rendererEvents.OnScrollChanged -= OnRendererScrollChanged;
+      rendererEvents.OnPageChanged -= OnRendererPageChanged;
+      rendererEvents.OnFitChanged -= OnRendererFitChanged;
+      rendererEvents.OnLinkRequested -= OnLinkRequested;
+    }
+
     private void OnLinkRequested(string url)
     {
         bool open = this.MainView.Dialogs.GetUrlRequestedDialog(url);
@@ -484,7 +507,7 @@ namespace DLReader.Presentation
       }
 
       // Switching back the cursor
-      BookReaderView.CursorType = CursorType.HandOpen;
+      BookReaderView.CursorType = CursorType.Default;
       BookReaderView.Page = (int)newScroll;
     }
 
@@ -540,7 +563,7 @@ namespace DLReader.Presentation
       // Prepare mouse event and send it to the engine
       //
       MouseEvent mouseEvent = new MouseEventClass();
-      mouseEvent.Init(type, MouseButton.PrimaryButton, x, y, modifier);
+      mouseEvent.Init(type, MouseButton.Left, x, y, modifier);
       this.Renderer.OnMouseEvent(mouseEvent);
 
       //

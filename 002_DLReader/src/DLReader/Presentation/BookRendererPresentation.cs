@@ -60,6 +60,28 @@ namespace DLReader.Presentation
       this.Renderer = null;
     }
 
+    /// <summary>
+    /// Sends the book's reading location to the cloud; the request is kept until the engine
+    /// reports it complete.
+    /// </summary>
+    internal void UploadReadLocationToCloud()
+    {
+      Logger.LogInfo(this, "UploadReadLocationToCloud: enter");
+
+      var request = new CloudPutBookDataRequestClass();
+      request.Init(this.book.Description, CloudBookInfo.ReadingLocations);
+      request.OnRequestComplete += this.OnPostReadLocationComplete;
+
+      this.postReadLocationsInProgress.Add(request as CloudRequest);
+      cloudScheduler.ScheduleRequest(request as CloudRequest);
+    }
+
+    private void OnPostReadLocationComplete(CloudRequest request, Errors errorCode)
+    {
+      Logger.LogInfo(this, "OnPostReadLocationComplete: errorCode={0}", errorCode);
+      this.postReadLocationsInProgress.Remove(request);
+    }
+
     internal IRenderer Renderer {
       get {return this.renderer;}
       private set {this.renderer = value;}

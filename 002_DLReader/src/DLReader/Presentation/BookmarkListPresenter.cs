@@ -23,6 +23,44 @@ namespace DLReader.Presentation
             bookmarks = new List<BookmarkPresentation>();
         }
 
+        /// <summary>
+        /// Creates the bookmark manager of the opened book and fills the view with the bookmarks it
+        /// loads.
+        /// </summary>
+        internal void Init(LocalBook book, Dalrifen.BookEngine.IRenderer renderer, IBookmarkListView view)
+        {
+            this.bookmarkList = new BookmarkManager(book);
+            this.renderer = (Dalrifen.BookEngine.BaseRenderer)renderer;
+            this.view = view;
+
+            bookmarkList.BookmarkAdded += OnBookmarkAdded;
+            bookmarkList.BookmarkDeleting += OnBookmarkDeleting;
+            this.renderer.OnScrollChanged += OnScrollChanged;
+
+            bookmarks.Clear();
+            view.Clear();
+            bookmarkList.LoadBookmarks();
+
+            UpdateBookmarkPresence();
+        }
+
+        internal void Deinit()
+        {
+            if (bookmarkList == null)
+                return;
+
+            this.renderer.OnScrollChanged -= OnScrollChanged;
+            bookmarkList.BookmarkAdded -= OnBookmarkAdded;
+            bookmarkList.BookmarkDeleting -= OnBookmarkDeleting;
+
+            bookmarks.Clear();
+            view.Clear();
+
+            bookmarkList = null;
+            renderer = null;
+            view = null;
+        }
+
         private int TopmostVisiblePage
         {
             get

@@ -112,7 +112,7 @@ namespace DLReader.Presentation
             }
         }
 
-        public ILibrary Library
+        public Interfaces.ILibrary Library
         {
             get
             {
@@ -504,7 +504,7 @@ namespace DLReader.Presentation
 
                 this.init = new InitializeClass();
 
-                this.init.BookTypes = BookTypes.BOOK_PDF | BookTypes.BOOK_EPUB;
+                this.init.BookTypes = BookTypes.Pdf | BookTypes.Epub;
                 this.init.Product = GetProductName();
                 this.init.ClientVersion = Assembly.GetEntryAssembly()?.GetName().Version.ToString() ?? string.Empty;
                 this.init.ClientOS = "Windows";

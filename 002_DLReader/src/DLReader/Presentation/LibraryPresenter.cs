@@ -19,7 +19,7 @@ using DLReader.Presentation.Extensions;
 
 namespace DLReader.Presentation
 {
-	public partial class LibraryPresenter : ILibrary
+	public partial class LibraryPresenter : Interfaces.ILibrary
 	{
 		private enum BooksUploadsState
 		{
@@ -33,7 +33,7 @@ namespace DLReader.Presentation
 
 		private const int DEFAULT_CLOUD_LIMIT = -1;
 
-		private readonly Library library;
+		private readonly Logic.Library library;
 
 		private readonly IApplication application;
 
@@ -80,7 +80,7 @@ namespace DLReader.Presentation
 		{
 			this.filteredBooks = new List<BookPresentation>();
 			this.application = application;
-			this.library = new Library();
+			this.library = new Logic.Library();
 			this.syncState = CloudSyncState.Idle;
 			this.booksUploadState = LibraryPresenter.BooksUploadsState.NoDistributors;
 			ResetPendingBook();
@@ -106,7 +106,7 @@ namespace DLReader.Presentation
 		public void OnReturnLoanError(Errors error)
 		{
 			result.Close();
-            MessageBox.Show(Localizer.GetTranslation("RETURN_LOAN_ERROR"), Resources.nombreApp, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            MessageBox.Show(Localizer.GetTranslation("RETURN_LOAN_ERROR"), Properties.Resources.nombreApp, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 		}
 
 		private void OnTransferChanged()
@@ -117,7 +117,7 @@ namespace DLReader.Presentation
 		public void OnTransferError(Errors error)
 		{
 			result.Close();
-            MessageBox.Show("Error al transferir los token de préstamos.", Resources.nombreApp, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            MessageBox.Show("Error al transferir los token de préstamos.", Properties.Resources.nombreApp, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 		}
 
 		public void Load()
@@ -264,7 +264,7 @@ namespace DLReader.Presentation
 					// An ACSM file that arrives while a pending book exists may be the answer to
 					// an account-joining step. In that case the pending book is selected, and
 					// opened if requested, instead of adding the ACSM file as a new book.
-					if (this.HasPendingBook && Library.IsAcsmFile(fileName))
+					if (this.HasPendingBook && Logic.Library.IsAcsmFile(fileName))
 					{
 						ACSMBookPresentationImpl acsmBookPresen = new ACSMBookPresentationImpl(new ACSMBook(fileName, this.Library), this.application);
 
@@ -562,7 +562,7 @@ namespace DLReader.Presentation
 
 		public bool IsBookSupported(string path)
 		{
-			return !string.IsNullOrEmpty(path) && Library.IsBookSupported(path);
+			return !string.IsNullOrEmpty(path) && Logic.Library.IsBookSupported(path);
 		}
 
 		public void Refresh()
@@ -663,6 +663,47 @@ namespace DLReader.Presentation
 
 		public void SyncWithCloud(bool silent = false)
 		{
+			Logger.LogInfo(this, "SyncWithCloud: enter. silent={0}", silent);
+
+			if (!this.application.Activation.IsActivated)
+			{
+				this.SyncState = CloudSyncState.ErrorNotActivated;
+				return;
+			}
+
+			if (this.SynchronizationInProgress)
+			{
+				Logger.LogInfo(this, "SyncWithCloud: synchronization is already in progress");
+				return;
+			}
+
+			this.SyncState = CloudSyncState.InProgress;
+
+			this.AdjustCloudBooks();
+			this.UploadLocalBooksToCloud();
+		}
+
+		/// <summary>
+		/// Lets the engine bring the cloud entries of the library in line with the current
+		/// activation; the library reports the books it adds or removes through its own events.
+		/// </summary>
+		private void AdjustCloudBooks()
+		{
+			Logger.LogInfo(this, "AdjustCloudBooks: enter");
+
+			var request = new CloudAdjustBooksRequestClass();
+			request.Init();
+			request.OnRequestComplete += this.OnAdjustBooksRequestComplete;
+
+			this.adjustBooksRequestsInProgress.Add(request as CloudRequest);
+			new Engine().CloudScheduler.ScheduleRequest(request as CloudRequest);
+		}
+
+		private void OnAdjustBooksRequestComplete(CloudRequest request, Errors errorCode)
+		{
+			Logger.LogInfo(this, "OnAdjustBooksRequestComplete: errorCode={0}", errorCode);
+
+			this.adjustBooksRequestsInProgress.Remove(request);
 		}
 
 		private void UploadLocalBooksToCloud()
@@ -746,7 +787,7 @@ namespace DLReader.Presentation
 			}
 		}
 
-		internal Library Library
+		internal Logic.Library Library
 		{
 			get
 			{
@@ -1104,7 +1145,7 @@ namespace DLReader.Presentation
 				this.ResetSelection();
 			}
 
-			if (book.Book.Description.StorageType != BookStorageType.Cloud)
+			if (book.Book.Description.StorageType != BookStorageType.Remote)
 			{
 				book.Book.RemoveThumbnail();
 			}

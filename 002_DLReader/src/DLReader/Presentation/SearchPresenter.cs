@@ -57,6 +57,22 @@ namespace DLReader.Presentation
         }
 
         /// <summary>
+        /// Starts a new search for the query over the whole book, from the current page on. A
+        /// search still running is stopped first.
+        /// </summary>
+        public void StartSearch(string query)
+        {
+            FreeSearcher();
+            nearestSelected = false;
+            view.ClearResults();
+
+            searcher = searchableBook.CreateSearcher();
+            searcher.OnReportSearchProgress += OnReportSearchProgress;
+            inSearch = true;
+            searcher.Start(query, 0, renderer.PageCount, renderer.CurrentPage);
+        }
+
+        /// <summary>
         /// Navigates the document to search result.
         /// </summary>
         /// <param name="result">Search result to be navigated to.</param>
@@ -74,9 +90,9 @@ namespace DLReader.Presentation
             }
 
             renderer.NavigateTo(result as INavigatable);
-            SearchFlags flags = SearchFlags.SelectedResult;
+            SearchFlags flags = SearchFlags.HighlightActive;
             if (HighlightAll)
-                flags |= SearchFlags.HighlightAllResults;
+                flags |= SearchFlags.HighlightAll;
             searcher.UpdateVisibleResults((BaseRenderer)renderer, result, flags);
         }
 
@@ -89,6 +105,25 @@ namespace DLReader.Presentation
             // book.
             view.SelectResult(-1);
             view.Reset();
+        }
+
+        internal void Deinit()
+        {
+            FreeSearcher();
+            this.searchableBook = null;
+            this.renderer = null;
+        }
+
+        private void FreeSearcher()
+        {
+            if (searcher == null)
+                return;
+
+            if (inSearch)
+                searcher.Stop();
+            searcher.OnReportSearchProgress -= OnReportSearchProgress;
+            searcher = null;
+            inSearch = false;
         }
 
         /// <summary>
@@ -120,23 +155,23 @@ namespace DLReader.Presentation
 
             if (nearestInVisibleRange)
             {
-                SearchFlags flags = SearchFlags.None;
+                SearchFlags flags = SearchFlags.HighlightErase;
                 SearchResult nearestResult = null;
                 // Only the first result of the first non-empty batch is selected; later batches
                 // keep that selection and just refresh highlighting.
                 if (!nearestSelected)
                 {
-                    flags |= SearchFlags.SelectedResult;
+                    flags |= SearchFlags.HighlightActive;
                     nearestResult = searcher.GetResultByIndex(startResultIndex);
                     view.SelectResult(startResultIndex);
                     nearestSelected = true;
                 }
                 if (HighlightAll)
-                    flags |= SearchFlags.HighlightAllResults;
+                    flags |= SearchFlags.HighlightAll;
 
                 // With HighlightAll off and a selection already made, flags stay None and no
                 // redraw is requested.
-                if (flags != SearchFlags.None)
+                if (flags != SearchFlags.HighlightErase)
                     searcher.UpdateVisibleResults((BaseRenderer)renderer, nearestResult, flags);
             }
 

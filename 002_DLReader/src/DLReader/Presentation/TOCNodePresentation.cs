@@ -1,6 +1,5 @@
 using DLReader.Logic;
 using Dalrifen.BookEngine;
-using DLReader.Privileges;
 
 using DLReader.Presentation.Interfaces;
 using DLReader.Common;

@@ -1,12 +1,10 @@
 using System.Windows.Input;
 using System.ComponentModel;
 using DLReader.Presentation;
-using DLReader.Logic.Data;
 using DLReader.Presentation.Interfaces;
 using Dalrifen.BookEngine;
 
 using DLReader.Localization;
-using DLReader.Privileges;
 
 namespace DLReader.ViewModels
 {

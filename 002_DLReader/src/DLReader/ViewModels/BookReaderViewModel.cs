@@ -13,6 +13,7 @@ using DLReader.Views;
 using Dalrifen.BookEngine;
 using DLReader.Extensions;
 using ISurface = Dalrifen.BookEngine.ISurface;
+using CursorType = Dalrifen.BookEngine.CursorType;
 
 namespace DLReader.ViewModels
 {
@@ -129,12 +130,12 @@ namespace DLReader.ViewModels
         private static readonly Dictionary<CursorType, System.Windows.Input.Cursor> cursorDict =
             new Dictionary<CursorType, System.Windows.Input.Cursor>
             {
-                {CursorType.CursorTypeHighlight, System.Windows.Input.Cursors.Hand},
-                {CursorType.CursorTypeDC, System.Windows.Input.Cursors.Arrow},
-                {CursorType.CursorTypeCropStop, System.Windows.Input.Cursors.Arrow},
-                {CursorType.CursorTypeArrow, System.Windows.Input.Cursors.Arrow},
-                {CursorType.CursorTypeTextSelection, System.Windows.Input.Cursors.IBeam},
-                {CursorType.CursorTypeTextSelectionColumn, System.Windows.Input.Cursors.IBeam}
+                {CursorType.Pointer, System.Windows.Input.Cursors.Hand},
+                {CursorType.Auto, System.Windows.Input.Cursors.Arrow},
+                {CursorType.NoCursor, System.Windows.Input.Cursors.Arrow},
+                {CursorType.Default, System.Windows.Input.Cursors.Arrow},
+                {CursorType.Text, System.Windows.Input.Cursors.IBeam},
+                {CursorType.VerticalText, System.Windows.Input.Cursors.IBeam}
             };
 
         public CursorType CursorType
@@ -144,7 +145,7 @@ namespace DLReader.ViewModels
                 System.Windows.Input.Cursor c;
                 Cursor = cursorDict.TryGetValue(value, out c)
                     ? c
-                    : cursorDict[CursorType.CursorTypeArrow]; //Default to arrow cursor
+                    : cursorDict[CursorType.Default]; //Default to arrow cursor
 
                 // Cursor has a private setter with no notification of its own, so the change is
                 // only seen by bindings because of this call.

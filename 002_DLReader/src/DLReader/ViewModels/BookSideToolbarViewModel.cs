@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
@@ -17,7 +18,7 @@ namespace DLReader.ViewModels
     /// Owns the side panel controls for contents, bookmarks, search and rendering settings, and
     /// switches the bookmark list between bookmarks and highlights.
     /// </summary>
-    internal sealed class BookSideToolbarViewModel
+    internal sealed class BookSideToolbarViewModel : INotifyPropertyChanged
     {
         private readonly TOCTree tocTree;
         private readonly BookmarkList bookmarkList;
@@ -28,6 +29,9 @@ namespace DLReader.ViewModels
 
         private RelayCommand setFilterCommand;
         private readonly RenderingSettings renderingSettings;
+        private UserControl selectedControl;
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public BookSideToolbarViewModel(SearchPresenter searchPresenter, BookmarkListPresenter bookmarkPresenter, BookReaderPresenter readerPresenter)
         {
@@ -58,8 +62,10 @@ namespace DLReader.ViewModels
             {
                 return setFilterCommand ?? (setFilterCommand = new RelayCommand(filterType =>
                 {
-                    // Only the exact string "Bookmarks" selects bookmarks; any other parameter,
-                    // including null, shows highlights.
+                    // The parameter is the key of the panel to show (the side toolbar's button).
+                    SelectedControl = controls[(string)filterType];
+                    // Only the exact string "Bookmarks" selects bookmarks; any other key shows
+                    // highlights.
                     if ("Bookmarks".Equals(filterType))
                     {
                         // The cast assumes every list item is a BookmarkPresentation; any other
@@ -115,6 +121,20 @@ namespace DLReader.ViewModels
         public RenderingSettings RenderingSettings
         {
             get { return renderingSettings; }
+        }
+
+        /// <summary>
+        /// The panel chosen through SetFilter, hosted beside the side toolbar's buttons.
+        /// </summary>
+        public UserControl SelectedControl
+        {
+            get { return selectedControl; }
+            private set
+            {
+                selectedControl = value;
+                if (PropertyChanged != null)
+                    PropertyChanged(this, new PropertyChangedEventArgs("SelectedControl"));
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using Dalrifen.BookEngine;
 using DLReader.Logic;
-using DotNetBook = Dalrifen.BookEngine.Document;
 
 namespace DLReader.ViewModels
 {
@@ -8,4 +7,8 @@ namespace DLReader.ViewModels
     /// Handlers get every detail of the change through SelectionChangedArgs.
     /// </summary>
     public delegate void SelectionChangedHandler(SelectionChangedArgs args);
+
+    public class SelectionChangedArgs : System.EventArgs
+    {
+    }
 }

@@ -8,8 +8,6 @@ using DLReader.Localization;
 using DLReader.Logic;
 using DLReader.Presentation;
 using DLReader.Presentation.Interfaces;
-using DLReader.Setup;
-using DLReader.Threading;
 
 namespace DLReader.ViewModels {
   /// <summary>
@@ -236,18 +234,20 @@ namespace DLReader.ViewModels {
     }
 
     public string AccountUserName {
-      private get {
+      get {
         return accountUserName;
       }
 
       set {
         accountUserName = value;
+        // The store toolbar's account popup reads the name from here.
+        NombreUsuario = value;
         RaisePropertyChanged("AccountUserName");
       }
     }
 
     public bool IsActivated {
-      private get { 
+      get { 
         return isActivated; 
       } 
       

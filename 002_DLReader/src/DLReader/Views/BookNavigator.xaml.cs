@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using DLReader.BookLabels;
-using BookEngine;
 using System.Collections.Concurrent;
 
 namespace DLReader.Views

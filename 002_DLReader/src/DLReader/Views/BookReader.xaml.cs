@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using DLReader.Common;
 using DLReader.Resources;
-using DLReader.Utility;
 using DLReader.ViewModels;
 using System.Windows.Controls;
 using System.Runtime;

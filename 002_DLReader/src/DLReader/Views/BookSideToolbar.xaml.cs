@@ -45,9 +45,11 @@ namespace DLReader.Views
             else if (sender == notas) Notes.IsChecked = true;
             else if (sender == busqueda) Search.IsChecked = true;
             else Settings.IsChecked = true;
-            // A check set in code does not raise Click, so the label visibility is refreshed here
-            // by hand.
+            // A check set in code does not raise Click, so the label visibility is refreshed and
+            // the chosen panel's command run here by hand.
             Opciones_click(sender, new RoutedEventArgs());
+            foreach (RadioButton boton in new[] { Toc, Bookmarks, Notes, Search, Settings })
+                if (boton.IsChecked == true) boton.Command.Execute(boton.CommandParameter);
         }
     }
 }

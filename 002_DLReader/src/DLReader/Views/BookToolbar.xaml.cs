@@ -66,8 +66,9 @@ namespace DLReader.Views
 
         private void volver_Click(object sender, RoutedEventArgs e)
         {
-            // Leaves full screen before going back; no other action is taken here.
+            // Leaves full screen before going back to the library.
             if(pantallaCompleta) pantCompleta_Click(sender, e);
+            ((MainWindow)Application.Current.MainWindow).GotoLibraryViewCommand.Execute(null);
         }
     }
 }

@@ -28,7 +28,6 @@ using System.IO;
 using System.Windows.Threading;
 using System.Security.Permissions;
 using System.Web;
-using DLReader.Logic.Utils;
 
 namespace DLReader.Views
 {
@@ -51,13 +50,21 @@ namespace DLReader.Views
         [DllImport("wininet.dll", CharSet = CharSet.Auto, SetLastError = true)]
         static extern bool InternetSetCookie(String lpszUrlName, String lpszCookieName, String lpszCookieData);
 
-        public WebStoreControl()
+        public WebStoreControl(INavigationProvider mainWindow)
         {
             InitializeComponent();
 
             // browser exists only after InitializeComponent, so this assignment must come after
             // it.
             App.navegador = browser;
+            this.mainWindow = mainWindow;
+            toolbar.DataContext = this;
+            // The catalogue pages' scripts call window.external.GuardarColor.
+            browser.ObjectForScripting = new Common.HtmlInteropClass();
+            browser.Navigating += browser_Navigating;
+            // The CancelEventArgs overload of browser_Navigating handles new-window requests.
+            browser.NewWindow += browser_Navigating;
+            browser.DocumentCompleted += browser_DocumentCompleted;
         }
 
         #region INotifyPropertyChanged Members
@@ -169,6 +176,13 @@ namespace DLReader.Views
                 // slashes or query marks.
                 browser.Navigate(presenter.HomePage + App.cliente + App.puntoEntrada);
                 
+                // The browser's COM object exists once it has navigated; NewWindow3 is hooked on the
+                // first visit.
+                if (navegadorCom == null)
+                {
+                    navegadorCom = (SHDocVw.WebBrowser)browser.ActiveXInstance;
+                    navegadorCom.NewWindow3 += browser_NewWindow3;
+                }
             }
             else
             {
@@ -222,7 +236,8 @@ namespace DLReader.Views
             }
         }
 
-        private MainWindow mainWindow;
+        private INavigationProvider mainWindow;
+        private SHDocVw.WebBrowser navegadorCom;
         private IWebStore presenter;//Si esto no existe tampoco se ejecutan los comandosde la barra de herramientas que instancian mi objeto
 
         /// <summary>

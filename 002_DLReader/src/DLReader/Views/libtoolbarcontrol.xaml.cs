@@ -35,6 +35,7 @@ namespace DLReader.Views
             sincronizar = botonSincronizar;
             // ToUpperInvariant keeps the title's casing independent of the current culture.
             titulo.Text = DLReader.Localization.Localizer.GetTranslation("library_title").ToUpperInvariant();
+            BookSortBox.ItemsSource = Enum.GetValues(typeof(Presentation.BookSortProperty));
         }
 
         private void catalogo_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -43,6 +44,32 @@ namespace DLReader.Views
             // otherwise. In the XAML, reservas, historial, prestamos and catalogo share this
             // handler.
             App.puntoEntrada = "#" + App.seccionWeb[(int)Enum.Parse(typeof(App.Menu), ((sender as System.Windows.Controls.Button).Name))];
+            ((MainWindow)System.Windows.Application.Current.MainWindow).GotoStoreViewCommand.Execute(null);
+        }
+
+        private void BookSortBox_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            App.presenter.UpdateSort((Presentation.BookSortProperty)BookSortBox.SelectedItem);
+        }
+
+        private void ThumbnailViewButton_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            App.presenter.UpdateViewType(Presentation.LibraryViewType.Thumbnail);
+        }
+
+        private void ListViewButton_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            App.presenter.UpdateViewType(Presentation.LibraryViewType.List);
+        }
+
+        private void addLocalButton_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            App.presenter.AddBook(false);
+        }
+
+        private void descargas_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            App.presenter.DownloadSelectedBooks();
         }
 
         public void botonSincronizar_Click(object sender, System.Windows.RoutedEventArgs e)

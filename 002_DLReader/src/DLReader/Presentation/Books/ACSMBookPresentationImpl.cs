@@ -75,7 +75,7 @@ namespace DLReader.Presentation.Books
 
     protected override void OnLoad(LOGIC.BookBase book, BookLoadState state)
     {
-      if (state == BookLoadState.LoadFailed)
+      if (state == BookLoadState.Failed)
       {
           this.application.View.Dialogs.EngineErrorDialog(
             EngineDialogTitles.Fulfillment,

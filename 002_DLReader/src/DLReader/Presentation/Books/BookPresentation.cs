@@ -5,7 +5,6 @@ namespace DLReader.Presentation.Books
     using System.Threading;
 
     using DLReader.Logic;
-    using DLReader.Presentation.EventArgsClasses;
     using DLReader.Presentation.Interfaces;
     using System.Drawing;
     using Dalrifen.BookEngine;
@@ -137,7 +136,7 @@ namespace DLReader.Presentation.Books
         {
             get
             {
-                if (this.Book.Description.StorageType == BookStorageType.BOOK_STORAGE_CLOUD)
+                if (this.Book.Description.StorageType == BookStorageType.Remote)
                 {
                     CloudBookMetadata info = new CloudBookMetadata();
                     info.Init(this.Book.Description);
@@ -171,7 +170,7 @@ namespace DLReader.Presentation.Books
         {
             get
             {
-                if (this.Book.Description.StorageType == BookStorageType.BOOK_STORAGE_CLOUD)
+                if (this.Book.Description.StorageType == BookStorageType.Remote)
                 {
                     CloudBookMetadata info = new CloudBookMetadata();
                     info.Init(this.Book.Description);
@@ -191,7 +190,7 @@ namespace DLReader.Presentation.Books
         {
             get 
             {
-                if (this.Book.Description.StorageType == BookStorageType.BOOK_STORAGE_FILE)
+                if (this.Book.Description.StorageType == BookStorageType.Local)
                 {
                     return true;
                 }
@@ -216,7 +215,7 @@ namespace DLReader.Presentation.Books
             {
                 // The thumbnail view is captured before the swap so the new implementation keeps
                 // drawing into the same control.
-                IBookThumbnail oldView = this.Impl != null ? this.Impl.View : null;
+                Interfaces.IBookThumbnail oldView = this.Impl != null ? this.Impl.View : null;
                 if (this.Impl != null)
                 {
                     this.Impl.Deactivate();
@@ -236,7 +235,7 @@ namespace DLReader.Presentation.Books
                 }
                 // Book changes are forwarded through this object, so listeners subscribe once and
                 // survive the book being replaced.
-                this.Impl.Book.PropertiesChanged += new BookChangedHandler(OnPropertiesChanged);
+                this.Impl.Book.PropertiesChanged += new Logic.BookChangedHandler(OnPropertiesChanged);
                 if (this.Impl != null)
                 {
                     this.Impl.Activate();
@@ -289,7 +288,7 @@ namespace DLReader.Presentation.Books
         /// Setting the view before Book is assigned is silently ignored, but reading it before then
         /// throws.
         /// </summary>
-        internal IBookThumbnail View
+        internal Interfaces.IBookThumbnail View
         {
             get { return this.Impl.View; }
             set
@@ -360,7 +359,7 @@ namespace DLReader.Presentation.Books
         }
 
         // logic error report
-        protected override void OnBookError (BookBase book, BookError error)
+        protected override void OnBookError (BookBase book, Logic.BookError error)
         {
             // The dialog is shown as non-recoverable, because an error on a cloud entry leaves
             // nothing open to continue with.

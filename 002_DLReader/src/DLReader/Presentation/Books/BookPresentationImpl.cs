@@ -17,7 +17,7 @@ namespace DLReader.Presentation.Books
 
     private readonly IApplication application;
 
-    private IBookThumbnail bookThumbnailView;
+    private Interfaces.IBookThumbnail bookThumbnailView;
 
     internal BookPresentationImpl(BookBase book, IApplication application)
     {
@@ -102,7 +102,7 @@ namespace DLReader.Presentation.Books
         string path = book.Description.Url;
         // Cloud books show the path from cloud metadata; when that is invalid or empty, an empty
         // path is shown.
-        if (book.Description.StorageType == BookStorageType.BookStorageTypeCloud)
+        if (book.Description.StorageType == BookStorageType.Remote)
         {
             CloudBookMetadata cbm = new CloudBookMetadataClass();
             cbm.Init(book.Description);
@@ -138,7 +138,7 @@ namespace DLReader.Presentation.Books
       }
     }
 
-    internal IBookThumbnail View
+    internal Interfaces.IBookThumbnail View
     {
       get {return this.bookThumbnailView;}
       set
@@ -191,7 +191,7 @@ namespace DLReader.Presentation.Books
     protected abstract void OnLoad(BookBase book, BookLoadState state);
     protected abstract void Subscribe(BookBase book);
     protected abstract void Unsubscribe(BookBase book);
-    protected abstract void OnBookError(BookBase sender, BookError error);
+    protected abstract void OnBookError(BookBase sender, Logic.BookError error);
 
     protected void OpenBook()
     {
@@ -208,13 +208,13 @@ namespace DLReader.Presentation.Books
     {
       switch (description.Type)
       {
-        case BookTypes.BookTypePDF:
+        case BookTypes.Pdf:
           return "PDF";
-        case BookTypes.BookTypeEpub:
+        case BookTypes.Epub:
           return "ePub";
         default:
           // Books with no known type are labelled ACSM only when the URL is an ACSM file.
-          return Library.IsAcsmFile(description.Url) ?
+          return Logic.Library.IsAcsmFile(description.Url) ?
             "ACSM" :
             string.Empty;
       }

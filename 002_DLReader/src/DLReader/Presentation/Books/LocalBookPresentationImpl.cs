@@ -6,7 +6,6 @@ namespace DLReader.Presentation.Books
     using System.Security;
 
     using DLReader.Logic;
-    using DLReader.Presentation.EventArgsClasses;
     using DLReader.Presentation.Interfaces;
     using Dalrifen.BookEngine;
 
@@ -92,9 +91,9 @@ namespace DLReader.Presentation.Books
         /// information once per Open, then try to join the account named in the error. Other errors
         /// show a dialog; if the book is already open, the error may be marked recoverable.
         /// </summary>
-        LoadAction DetermineLoadAction(BookError error)
+        LoadAction DetermineLoadAction(Logic.BookError error)
         {
-            if (error.Code == Errors.ERR_NO_LICENSE)
+            if (error.Code == Errors.ADEPT_CORE_NO_LICENSE)
             {
                 if (!this.application.Activation.IsActivated)
                 {
@@ -111,7 +110,40 @@ namespace DLReader.Presentation.Books
                 return this.Book.IsOpened ? LoadAction.ShowErrorAfterLoad : LoadAction.ShowError;
         }
 
-        protected override void OnBookError(BookBase book, BookError error)
+        /// <summary>
+        /// A loaded book becomes the opened one; its newest reading location is then fetched from
+        /// the cloud and offered through TryNavigateToLocation.
+        /// </summary>
+        protected override void OnLoad(BookBase book, BookLoadState state)
+        {
+            if (state != BookLoadState.Succeeded)
+                return;
+
+            this.application.Library.RegisterOpenedBook(book);
+
+            var request = new CloudGetBookDataRequestClass();
+            request.Init(book.Description, CloudBookInfo.ReadingLocations);
+            request.OnRequestComplete += this.OnGetReadingLocationComplete;
+
+            this.getReadingLocationRequests.Add(request as CloudRequest);
+            new Engine().CloudScheduler.ScheduleRequest(request as CloudRequest);
+        }
+
+        private void OnGetReadingLocationComplete(CloudRequest request, Errors errorCode)
+        {
+            this.getReadingLocationRequests.Remove(request);
+
+            if (request.HasErrors || !this.localBook.IsOpened)
+                return;
+
+            CloudReadingLocation location = getNewestLocation(this.localBook.Description);
+            if (location != null)
+            {
+                this.TryNavigateToLocation(location);
+            }
+        }
+
+        protected override void OnBookError(BookBase book, Logic.BookError error)
         {
             LoadAction action = this.DetermineLoadAction(book.Error);
             bool isRecoverable = false;
@@ -150,7 +182,7 @@ namespace DLReader.Presentation.Books
                     action = LoadAction.ShowError;
                     // The book already loaded, so only a non-fatal severity lets the user keep
                     // reading after the dialog.
-                    isRecoverable = Book.Error.Severity != ErrorSeverity.ERROR_SEVERITY_FATAL;
+                    isRecoverable = Book.Error.Severity != ErrorSeverity.FatalError;
                     break;
             }
 

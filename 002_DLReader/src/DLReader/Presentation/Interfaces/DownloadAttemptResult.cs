@@ -10,6 +10,7 @@ namespace DLReader.Presentation.Interfaces
         /// </summary>
         Success,
         UnsupportedType,
-        DownloadFail
+        DownloadFail,
+        FileDowloadStarted
     }
 }

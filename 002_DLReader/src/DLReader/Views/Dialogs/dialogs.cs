@@ -189,7 +189,7 @@ namespace DLReader.Views.Dialogs
             CloseAllDialogs();
 
             // This error code is ignored silently, without any dialog.
-            if (error == Dalrifen.BookEngine.Errors.kEnumerationOutOfRange)
+            if (error == Dalrifen.BookEngine.Errors.ENUMERATION_OUT_OF_RANGE)
                 return;
 
             string errorMsg;
@@ -198,15 +198,15 @@ namespace DLReader.Views.Dialogs
             {
 #pragma warning disable CS0618 // El tipo o el miembro están en desuso
                 // Both activation-key errors currently return before any dialog is shown.
-                case Dalrifen.BookEngine.Errors.kAcsSetDeviceKeyApplicationError:
+                case Dalrifen.BookEngine.Errors.ACS_SET_DEVICE_KEY_APPLICATION_ERROR:
 #pragma warning restore CS0618 // El tipo o el miembro están en desuso
-                case Dalrifen.BookEngine.Errors.kAcsSetDeviceKeyNetworkError:
+                case Dalrifen.BookEngine.Errors.ACS_SET_DEVICE_KEY_NETWORK_ERROR:
                     errorMsg = "general_activation_error";
                     return;
                 default:
                     // Other codes use their enum name as the translation key, so each one needs a
                     // matching entry in the localization data.
-                    errorMsg = error == Dalrifen.BookEngine.Errors.kUnknownError
+                    errorMsg = error == Dalrifen.BookEngine.Errors.UNKNOWN_ERROR
                         ? "general_error"
                         : error.ToString();
                     break;

@@ -1,6 +1,6 @@
 using System;
 
-namespace READER
+namespace DLReader.Common
 {
     //Clase que contiene los mensajes y prioridad de login
     public class Credentials
@@ -12,6 +12,10 @@ namespace READER
         public Message messages { get; set; }
         public Boolean forUserId { get; set; }
         public Boolean forUserPassword { get; set; }
+        /// <summary>
+        /// Localizer key of the hint shown in the field this entry asks for.
+        /// </summary>
+        public String type { get; set; }
 
 
         public Credentials() { }

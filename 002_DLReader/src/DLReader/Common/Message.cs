@@ -1,6 +1,6 @@
 using System;
 
-namespace READER
+namespace DLReader.Common
 {
     //Clase que contiene el mensaje en los distintos idiomas
     public class Message
