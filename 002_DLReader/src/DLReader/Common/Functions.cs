@@ -217,7 +217,7 @@ namespace DLReader.Common
             }
             catch (Exception)
             {
-                return 1;
+                return -1;
             }
 
             return 1;

@@ -176,9 +176,9 @@ namespace DLReader.Views
                 // slashes or query marks.
                 browser.Navigate(presenter.HomePage + App.cliente + App.puntoEntrada);
                 
-                // The browser's COM object exists once it has navigated; NewWindow3 is hooked on the
-                // first visit.
-                if (navegadorCom == null)
+                // The browser's COM object exists once it has navigated; NewWindow3 is hooked once
+                // per COM object.
+                if (navegadorCom != browser.ActiveXInstance)
                 {
                     navegadorCom = (SHDocVw.WebBrowser)browser.ActiveXInstance;
                     navegadorCom.NewWindow3 += browser_NewWindow3;
