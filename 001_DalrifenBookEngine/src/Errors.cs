@@ -262,7 +262,7 @@ namespace Dalrifen.BookEngine {
     CLOUD_CONFLICT,
     APPLICATION_ERROR,
     ENUMERATION_OUT_OF_RANGE,
-    [System.Obsolete]
+    [System.Obsolete("Set device key errors are no longer reported.")]
     ACS_SET_DEVICE_KEY_APPLICATION_ERROR,
     ACS_SET_DEVICE_KEY_NETWORK_ERROR,
   }
