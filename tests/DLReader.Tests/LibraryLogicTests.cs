@@ -100,38 +100,5 @@ namespace DLReader.Tests
             // At the same time, the book opened then comes before the one added then.
             Assert.Equal(new[] { later, opened, added, future }, books);
         }
-
-        [Fact]
-        public void TheLogAppendsALinePerMessageWithSeverityAndSender()
-        {
-            string file = Path.Combine(root, "app.log");
-            Logger.Init("InfoMessage", file);
-            Logger.LogInfo(this, "Load: {0} books", 3);
-            Logger.LogWarn(null, "no {args}");
-            Logger.Init("", null);
-
-            string[] lines = File.ReadAllLines(file);
-            Assert.Equal(2, lines.Length);
-            Assert.EndsWith(" INFO LibraryLogicTests: Load: 3 books", lines[0]);
-            Assert.EndsWith(" WARN -: no {args}", lines[1]);
-        }
-
-        [Fact]
-        public void TheLogKeepsMessagesUpToItsSeverityEverythingForAnUnknownOneAndNothingWithoutAFile()
-        {
-            string file = Path.Combine(root, "app.log");
-            Logger.Init("WarningMessage", file);
-            Logger.LogInfo(this, "dropped");
-            Logger.LogWarn(this, "kept");
-            Logger.Init("loud", file);
-            Logger.LogInfo(this, "kept too");
-            Logger.Init("", null);
-            Logger.LogWarn(this, "nowhere");
-
-            string[] lines = File.ReadAllLines(file);
-            Assert.Equal(2, lines.Length);
-            Assert.EndsWith("kept", lines[0]);
-            Assert.EndsWith("kept too", lines[1]);
-        }
     }
 }

@@ -72,7 +72,7 @@ namespace DLReader.Logic
       get
       { 
         BookError error = Error;
-        // An error counts only when both its severity and its code are non-Null. Error must not
+        // An error counts only when both its severity and its code say so (not Silence, not NO_ERRORS). Error must not
         // return null.
         return (error.Severity != ErrorSeverity.Silence) 
           && (error.Code != Errors.NO_ERRORS);

@@ -169,7 +169,7 @@ namespace DLReader.Presentation
                 if (HighlightAll)
                     flags |= SearchFlags.HighlightAll;
 
-                // With HighlightAll off and a selection already made, flags stay None and no
+                // With HighlightAll off and a selection already made, flags stay HighlightErase and no
                 // redraw is requested.
                 if (flags != SearchFlags.HighlightErase)
                     searcher.UpdateVisibleResults((BaseRenderer)renderer, nearestResult, flags);

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
-using System.Windows.Input;
 
 namespace DLReader.Views
 {
@@ -32,13 +31,6 @@ namespace DLReader.Views
         private void privacidad_Click(object sender, RoutedEventArgs e)
         {
             Terminos.politica = true;
-            Terminos t = new Terminos();
-            t.Show();
-            popup.IsOpen = false;
-        }
-
-        private void terminos_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
-        {
             Terminos t = new Terminos();
             t.Show();
             popup.IsOpen = false;

@@ -70,8 +70,10 @@ namespace DLReader.Views
             libraryView = new LibraryView();
             libraryView.bottomToolbar.DataContext = libraryToolbarViewModel;
 
-            webStore = new WebStoreControl(this) { WebStorePresenter = application.WebStore };
+            // The store is built last: its toolbar's back button is the one the statics of
+            // StoreToolbarControl keep (ActivationManager.Deactivate clicks it).
             browser = new InternalBrowserControl(this);
+            webStore = new WebStoreControl(this) { WebStorePresenter = application.WebStore };
 
             // The frame keeps no history: the views are switched only through SetViewType.
             contenido.Navigated += (sender, args) => contenido.ClearHistory();

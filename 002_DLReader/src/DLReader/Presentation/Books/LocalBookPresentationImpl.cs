@@ -87,7 +87,7 @@ namespace DLReader.Presentation.Books
 
         #region Overloaded
         /// <summary>
-        /// For ERR_NO_LICENSE the steps escalate in order: activate the device, then sync account
+        /// For ADEPT_CORE_NO_LICENSE the steps escalate in order: activate the device, then sync account
         /// information once per Open, then try to join the account named in the error. Other errors
         /// show a dialog; if the book is already open, the error may be marked recoverable.
         /// </summary>
