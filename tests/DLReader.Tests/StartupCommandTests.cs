@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using DLReader.Presentation;
 using DLReader.Presentation.Interfaces;
 using DLReader.Presentation.Startup;
@@ -24,7 +25,16 @@ namespace DLReader.Tests
 
         public void Dispose()
         {
-            Directory.Delete(root, true);
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void TheProgramStartsAsA32BitProcessForTheInProcessEngine()
+        {
+            // Mono reads the 32-bit preference as Required32Bit.
+            typeof(DLReaderApplication).Assembly.ManifestModule.GetPEKind(out var kind, out _);
+            Assert.NotEqual(0, (int)(kind & (PortableExecutableKinds.Preferred32Bit | PortableExecutableKinds.Required32Bit)));
         }
 
         [Fact]

@@ -158,8 +158,8 @@ namespace DLReader.Logic
         protected abstract void Open(Book book);
 
         /// <summary>
-        /// Takes the fields of the first "id_recursos" record whose author and title match this
-        /// book the way BookItem matches them.
+        /// Takes the fields of the first "id_recursos" record whose author and title are this
+        /// book's, as LibraryPresenter.OnBookReplaced writes them.
         /// </summary>
         protected void LeerRecurso()
         {
@@ -169,7 +169,7 @@ namespace DLReader.Logic
             foreach (string r in s.Split('\n'))
             {
                 string[] b = r.Split('|');
-                if (r != "" && b[1].Contains(Description.Title) && b[0].Contains(Description.Author))
+                if (r != "" && b[1] == (Description.Title ?? "") && b[0] == (Description.Author ?? ""))
                 {
                     ResourceId = b[2];
                     FulfillmentId = b[3];

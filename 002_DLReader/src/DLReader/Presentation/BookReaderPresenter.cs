@@ -458,6 +458,7 @@ namespace DLReader.Presentation
 
     private void OnRendererPageChanged(int newPage)
     {
+      this.BookReaderView.Page = newPage;
     }
 
     /// <summary>

@@ -98,12 +98,12 @@ namespace DLReader.Views
         }
 
         /// <summary>
-        /// Adds the file given to the program (App.abrirLibro), which AddBook takes and clears.
+        /// Called right after ProcessArguments has added the file given to the program: clears
+        /// App.abrirLibro so that neither this nor a later AddBook(false) adds it again.
         /// </summary>
         public void AbrirLibro()
         {
-            if (App.abrirLibro != null)
-                application.LibraryPresenter.AddBook(false);
+            App.abrirLibro = null;
         }
 
         private void Window_Drop(object sender, DragEventArgs e)
@@ -155,7 +155,8 @@ namespace DLReader.Views
 
         public bool DragAndDropEnabled
         {
-            set { AllowDrop = value; }
+            // The library view is shown in a Frame, whose content inherits nothing from the window.
+            set { AllowDrop = value; libraryView.AllowDrop = value; }
         }
 
         public LibraryViewType LibraryViewType

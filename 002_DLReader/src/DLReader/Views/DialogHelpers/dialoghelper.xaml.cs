@@ -41,9 +41,9 @@ namespace DLReader.Views.DialogHelpers
             // after load.
             modalityHelper.ShowModal(this);
             Close();
-            // Owner is null when the caller passed an unloaded window, in which case this line
-            // throws.
-            Owner.Activate();
+            // Owner is null when the caller passed an unloaded window.
+            if (Owner != null)
+                Owner.Activate();
         }
     }
 }
