@@ -200,9 +200,10 @@ namespace DLReader
                     String response = DLReader.Common.Functions.DescargarJSON(Recursos.minVersion + "/WIN32/" + DLReader.Properties.Resources.appsId);
                     var result = Newtonsoft.Json.JsonConvert.DeserializeObject<List<MinVersion>>(response);
             
-                    var shortVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString().Remove(5).Replace(".", "");
+                    var assemblyVersion = Assembly.GetExecutingAssembly().GetName().Version;
+                    var shortVersion = new Version(assemblyVersion.Major, assemblyVersion.Minor, assemblyVersion.Build);
                     
-                    if (Convert.ToInt32(result[0].version.Replace(".", "")) > Convert.ToInt32(shortVersion))
+                    if (new Version(result[0].version) > shortVersion)
                     {
                         System.Windows.MessageBox.Show(Localizer.GetTranslation("new_version"), DLReader.Properties.Resources.nombreApp, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Asterisk);
                         Uri downloadUri;
