@@ -22,6 +22,7 @@ namespace DLReader.Tests
                 Assert.Equal(3, config.GetParameter("BookStoreUrl", 3));
 
                 config.RemoveAllParameters();
+                Assert.Equal(10, config.GetParameter("Margin", 10));
             }
             Assert.Null(Registry.CurrentUser.OpenSubKey(keyPath));
         }

@@ -18,7 +18,7 @@ namespace DLReader.Configuration
 
     //// key - is our main key where parameters are stored.
     //// key contains all params within its section.
-    private readonly RegistryKey key;
+    private RegistryKey key;
 
 
     private bool isDisposed = false;
@@ -128,6 +128,8 @@ namespace DLReader.Configuration
       {
         // the key is closed before its tree is removed.
         key.Close();
+        // Later reads give their defaults and writes throw, as when no key could be opened.
+        key = null;
         try
         {
           // This removes keyPath together with all of its subkeys. Every failure is swallowed, so
