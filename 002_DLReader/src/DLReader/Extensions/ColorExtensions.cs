@@ -9,11 +9,11 @@ namespace DLReader.Extensions
     {
       byte[] bytes = BitConverter.GetBytes(colorref);
 
-      // On little-endian hosts the bytes come out low byte first, so 0x00FF8000 gives R FF, G 80,
-      // B 00. The top byte is dropped.
-      return Color.FromRgb(bytes[2],
+      // On little-endian hosts the bytes come out low byte first, so 0x00FF8000 gives R 00, G 80,
+      // B FF. The top byte is dropped.
+      return Color.FromRgb(bytes[0],
                            bytes[1],
-                           bytes[0]);
+                           bytes[2]);
     }
   }
 }
