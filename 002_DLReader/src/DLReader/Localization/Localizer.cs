@@ -86,8 +86,17 @@ namespace DLReader.Localization
         string appPath = Path.GetDirectoryName(exeLocation) ?? "";
         string localizationsDir = new Uri(Path.Combine(appPath, LOCALIZATIONS_DIR)).LocalPath;
 
-        FileStream stream = new FileStream(localizationsDir + "/../../../../../../DL-Reader/Resources/strings.xaml", FileMode.Open, FileAccess.Read);
-        Translations = (ResourceDictionary)XamlReader.Load(stream);
+        string defaultFile = localizationsDir + "/../../../../../../DL-Reader/Resources/strings.xaml";
+        if (!File.Exists(defaultFile)) defaultFile = Path.Combine(localizationsDir, LOCALIZATION_FILE);
+        if (File.Exists(defaultFile))
+        {
+          FileStream stream = new FileStream(defaultFile, FileMode.Open, FileAccess.Read);
+          Translations = (ResourceDictionary)XamlReader.Load(stream);
+        }
+        else
+        {
+          Translations = new ResourceDictionary();
+        }
         // The default dictionary is both the initial Translations and MergedDictionaries[0].
         // Fallback lookups rely on that index.
         resources.MergedDictionaries.Add(Translations);
