@@ -93,14 +93,18 @@ namespace DLReader.Logic {
         public BookBase GetBook(string url) {
 
             var index = libraryInternal.GetBookByPath(url);
+            if (index >= 0) {
+                var engineIndex = index;
+                index = books.FindLastIndex(b => libraryInternal.GetBookIndex(b.Description) == engineIndex);
+            }
             // Paths the engine library does not resolve are matched against the url of each held
             // book, so a cloud or acsm entry can still be found by its url.
             if (index < 0) {
                 index = FindBookByUrl(url);
             }
 
-            // An index from the engine library is used straight into books, which relies on books
-            // holding the engine's entries in the same order.
+            // An engine index is mapped to the held book whose description the engine places at
+            // that index, so the order of books need not match the engine's.
             return index >= 0 ? books[index] : null;
         }
 
