@@ -442,6 +442,6 @@ namespace DLReader.Presentation.Associations
         /// defaults show without a restart.
         /// </summary>
         [DllImport("shell32.dll", SetLastError = false)]
-        static extern void SHChangeNotify(Int64 wEventId, UInt32 uFlags, UInt32 dwItem1, UInt32 dwItem2);
+        static extern void SHChangeNotify(Int32 wEventId, UInt32 uFlags, UInt32 dwItem1, UInt32 dwItem2);
     }
 }
