@@ -45,6 +45,7 @@ namespace DLReader.Presentation
     internal void Deinit()
     {
       this.deinitializing = true;
+      this.book.ProgressNotification -= this.ProgressNotification;
       this.Deactivate();
     }
 
