@@ -613,7 +613,7 @@ namespace DLReader.Presentation
                     assembly = Assembly.GetAssembly(this.GetType());
                 }
 
-                string localPath = new Uri(assembly.CodeBase).AbsolutePath;
+                string localPath = new Uri(assembly.CodeBase).LocalPath;
                 Directory.SetCurrentDirectory(Path.GetDirectoryName(localPath));
             }
             catch (ArgumentException)
