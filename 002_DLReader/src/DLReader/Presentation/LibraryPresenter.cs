@@ -1152,7 +1152,7 @@ namespace DLReader.Presentation
 
 			String fil = book.Book.Description.Url.Substring(8).Replace("/","\\");
 			fil = Uri.UnescapeDataString(fil);
-			if (File.Exists(fil) && fil.ToLowerInvariant().Contains("acsm"))
+			if (File.Exists(fil) && Path.GetExtension(fil).ToLowerInvariant() == ".acsm")
 				File.Delete(fil);
             if (book.Book is LocalBook)
 			{
@@ -1192,9 +1192,8 @@ namespace DLReader.Presentation
 							{
 								String[] st = l.Split('|');
 								// Records in "libros" have three '|' fields. A record is dropped
-								// when its first field contains the shown title as a substring, so
-								// other books whose titles contain this one are dropped as well.
-								if (!st[0].Contains(book.ShownTitle))
+								// when its first field equals the shown title.
+								if (st[0] != book.ShownTitle)
 								{
 									r = r + st[0] + '|' + st[1] + '|' + st[2] + '\n';
 								}
