@@ -66,9 +66,9 @@ namespace DLReader.Presentation
 				{
 					string contentType = response.Headers["content-type"];
 
-					// A missing content-type counts as downloadable, but the null check comes
-					// after StartsWith, so a null header throws before reaching it.
-					if (contentType.StartsWith("application") || String.IsNullOrEmpty(contentType))
+					// A missing content-type counts as downloadable; the null check comes
+					// before StartsWith.
+					if (String.IsNullOrEmpty(contentType) || contentType.StartsWith("application"))
 						result = AddBookAndOpen(response.ResponseUri.AbsoluteUri, client, response)
 						? DownloadAttemptResult.FileDowloadStarted
 						: DownloadAttemptResult.UnsupportedType;
@@ -76,6 +76,10 @@ namespace DLReader.Presentation
 			}
 			catch (UriFormatException)
 			{	//Wrong url
+				result = DownloadAttemptResult.DownloadFail;
+			}
+			catch (WebException)
+			{
 				result = DownloadAttemptResult.DownloadFail;
 			}
 			return result;
@@ -88,11 +92,12 @@ namespace DLReader.Presentation
 		}
 
 		/// <summary>
-		/// Returns false only when starting the download throws; completion, naming and duplicate
+		/// Returns false when the client is busy or starting the download throws; completion, naming and duplicate
 		/// handling happen later in OnDownloadCompleted.
 		/// </summary>
 		bool AddBookAndOpen(string url, WebClient client, WebResponse response)
 		{
+			if (client.IsBusy) return false;
 			string contentDisposition = response.Headers["content-disposition"];
 			string contentType = response.Headers["content-type"];
 
@@ -114,6 +119,7 @@ namespace DLReader.Presentation
 
 				// Forced downloads carry only the JSESSIONID cookie, added as a raw header because
 				// WebClient has no cookie container.
+				client.Headers.Remove(HttpRequestHeader.Cookie);
 				if (contentType.Contains("force-download") && App.galleta != null)
 					foreach (System.Net.Cookie c in App.galleta)
 					{
@@ -133,7 +139,7 @@ namespace DLReader.Presentation
 			catch (Exception)
 			{
 				resultValue = false;
-				dialog.Close();
+				if (dialog != null) dialog.Close();
 				application.View.Dialogs.MessageDialog(MessageDialogs.BookTypeWrong);
 			}
 			return resultValue;
@@ -155,11 +161,20 @@ namespace DLReader.Presentation
 
 			dialog.Close();
 
+			System.ComponentModel.AsyncCompletedEventArgs completedArgs = args as System.ComponentModel.AsyncCompletedEventArgs;
+			if (completedArgs != null && (completedArgs.Error != null || completedArgs.Cancelled))
+			{
+				if (File.Exists(downloadingState.currentTmpFileName))
+					File.Delete(downloadingState.currentTmpFileName);
+				return;
+			}
+
 			if (!downloadingState.emptyFileName)
 			{
 				try
 				{
 					fileName = GetLibraryFilePath(new ContentDisposition(downloadingState.contentDisposition).FileName);
+					extension = Path.GetExtension(fileName);
 				}
 				catch (Exception)
 				{
@@ -185,6 +200,7 @@ namespace DLReader.Presentation
 				// Unknown MIME types fall back to ".acsm", since the bookstore's ticket files are
 				// the usual case without a disposition header.
 				bool resolved = allowedMimeTypes.TryGetValue(downloadingState.contentType, out extension);
+				if (!resolved) extension = ".acsm";
 				fileName = downloadingState.currentTmpFileName + (resolved
 																	? extension
 																	: ".acsm");
