@@ -357,8 +357,13 @@ namespace DLReader.Views
             if (found != null && found.Count > 0) // Si tiene asociadas..
             {
                 asociadas.Visible = true;
-                // The partner list is filled only while empty. Once filled, later calls keep the
-                // existing items and selection.
+                // The partner list is refilled when it is empty or holds another library's
+                // partners. Otherwise later calls keep the existing items and selection.
+                bool mismas = asociadas.Items.Count == found.Count;
+                for (int i = 0; mismas && i < found.Count; i++)
+                    mismas = (asociadas.Items[i] as string) == found[i].name;
+                if (!mismas)
+                    asociadas.Items.Clear();
                 if (asociadas.Items.Count == 0)
                 {
                     foreach (PartnerLibrary p in found)
