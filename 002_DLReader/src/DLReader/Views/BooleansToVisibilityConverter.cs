@@ -8,14 +8,14 @@ namespace DLReader.Views
     {
         /// <summary>
         /// Returns Visible if any value is true (a logical OR); an empty array gives Collapsed.
-        /// Every value must be a bool, or the cast inside foreach throws.
+        /// Values that are not bool (such as an unset placeholder) count as false.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var aux = false;
-            foreach(bool b in values)
+            foreach(object v in values)
             {
-                aux = aux ? true : b;
+                aux = aux ? true : (v is bool b && b);
             }
             return aux ? Visibility.Visible : Visibility.Collapsed;
         }
