@@ -42,7 +42,7 @@ namespace DLReader.Views.DialogHelpers
             {
                 lStructSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(CHOOSECOLOR)),
                 hwndOwner = hWnd.ToInt32(),
-                rgbResult = this.Color.ToArgb(),
+                rgbResult = System.Drawing.ColorTranslator.ToWin32(this.Color),
                 Flags = 0x100 | 0x1
             };
 
@@ -54,10 +54,10 @@ namespace DLReader.Views.DialogHelpers
                 // block allocated above.
                 byte[] customUserColors = new byte[64];
 
-                // The first slot holds the current colour, written in byte order B, G, R, A.
-                customUserColors[2] = Color.R;
+                // The first slot holds the current colour as a COLORREF, in byte order R, G, B, A.
+                customUserColors[0] = Color.R;
                 customUserColors[1] = Color.G;
-                customUserColors[0] = Color.B;
+                customUserColors[2] = Color.B;
                 customUserColors[3] = Color.A;
 
                 //La siguientes es estructura es invertida RGBA --[0|1|2|3]
@@ -74,9 +74,9 @@ namespace DLReader.Views.DialogHelpers
                 // afterwards.
                 if (Result)
                 {
-                    // FromArgb treats the native value as ARGB, so the caller gets back the int
-                    // exactly as the dialog returned it.
-                    Color = System.Drawing.Color.FromArgb(dlgOpt.rgbResult);
+                    // FromWin32 reads the native value as a COLORREF (red in the low byte) and
+                    // returns an opaque colour.
+                    Color = System.Drawing.ColorTranslator.FromWin32(dlgOpt.rgbResult);
                 }
             }
             finally
