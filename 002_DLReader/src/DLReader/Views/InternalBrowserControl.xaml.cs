@@ -120,7 +120,7 @@ namespace DLReader.Views {
       if (document != null) {
         var titleInfo = document.GetType().GetProperty("title");
         // A null title becomes an empty string.
-        PageTitle = (titleInfo.GetValue(document, null) as string) ?? string.Empty;
+        PageTitle = ((titleInfo == null ? null : titleInfo.GetValue(document, null)) as string) ?? string.Empty;
       }
 
       // This is raised even when no document was read and the title is unchanged.
