@@ -272,7 +272,7 @@ namespace DLReader.Views
             {
                 // The request reuses the catalogue cookies so the server answers as it would the
                 // signed-in browser. ResponseUri then holds the address after redirects.
-                // GetResponse runs synchronously, and a failed request throws out of this handler.
+                // GetResponse runs synchronously; a failed request lets the browser navigate on its own.
                 HttpWebRequest hreq = WebRequest.Create(urlBase) as HttpWebRequest;
                 HttpWebResponse hres = null;
                 if (App.galleta != null)
@@ -280,6 +280,8 @@ namespace DLReader.Views
                     hreq.CookieContainer = new CookieContainer();
                     hreq.CookieContainer.Add(App.galleta);
                 }
+                try
+                {
                 using (hres = hreq.GetResponse() as HttpWebResponse)
                 {
                     args.Cancel = true;//En lugar de fijar el parámetro Url, cancelo esto para forzar el cambio de URL debido a una redirección.
@@ -310,6 +312,11 @@ namespace DLReader.Views
                     toolbar.GotoLibButton.Visibility = Visibility.Collapsed; //Para los demás he anulado el botón que lleva a Mis eBooks
                     toolbar.cuenta.Visibility = Visibility.Collapsed;
                     toolbar.pantCompleta.Visibility = Visibility.Visible;
+                }
+                }
+                catch (WebException)
+                {
+                    urlNuevaVentana = "";
                 }
             }
             //Else por si hosts adicionales de pep4 deberian funcionar con mi gestion de los epubs
