@@ -180,7 +180,7 @@ namespace READER
 
         [DllImport("shell32.dll")]
         private static extern void SHChangeNotify(
-            long wEventId,
+            int wEventId,
             uint uFlags,
             uint dwItem1,
             uint dwItem2);
