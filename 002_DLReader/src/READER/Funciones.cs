@@ -630,8 +630,7 @@ namespace READER
             {
                 httpClient = new HttpClient();
                 IBuffer buffer = httpClient.GetBufferAsync(new Uri(source)).Ejecutar();
-                String tmp = Encoding.UTF8.GetString(buffer.ToArray(), 0, (int)buffer.Length - 1);
-                File.WriteAllText(fileName, tmp, Encoding.UTF8);
+                File.WriteAllBytes(fileName, buffer.ToArray());
                 return true;
             }
             catch (Exception e)
@@ -1339,6 +1338,11 @@ namespace READER
                 izq = false;
                 veces *= -1;
             }
+            else
+            {
+                // A positive count moves each item that many places on: res[i] is array[i - veces].
+                veces = (array.Length - veces) % array.Length;
+            }
 
             int i = 0;
 
@@ -1355,10 +1359,10 @@ namespace READER
                 }
                 else
                 {
-                    if (veces == 0)
-                        veces = array.Length - 1;
+                    if (veces == (array.Length - 1))
+                        veces = 0;
                     else
-                        veces--;
+                        veces++;
                 }
 
                 i++;
