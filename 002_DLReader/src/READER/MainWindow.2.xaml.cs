@@ -34,8 +34,8 @@ namespace READER
             if (continuar)
             {
 
-                // A null list means a single book passed in bvm.
-                int total = (lista == null ? 1 : lista.Count);
+                // A null list or a book passed in bvm means a single book.
+                int total = (lista == null || bvm != null ? 1 : lista.Count);
                 // Walks from the end so removing items does not shift the indexes still to be
                 // visited.
                 for (int i = total - 1; i >= 0; i--) // De abajo a arriba
