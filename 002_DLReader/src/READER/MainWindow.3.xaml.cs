@@ -213,7 +213,7 @@ namespace READER
 
         private void explorador3_DocumentCompleted(Object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            if (explorador.ReadyState == WebBrowserReadyState.Complete)
+            if (explorador3.ReadyState == WebBrowserReadyState.Complete)
             {
 				// The blank page, used to unload the online reader, must not trigger reader
 				// adjustments.
@@ -241,7 +241,7 @@ namespace READER
 			            			// button wired to window.external.Volver, sends the
 			            			// full-screen button to window.external.PantallaCompleta, and
 			            			// returns the book title shown in the toolbar.
-			            			var texto = explorador.Document.InvokeScript("eval", new object[] { @"(function() { 
+			            			var texto = explorador3.Document.InvokeScript("eval", new object[] { @"(function() { 
                                         var barra = document.getElementsByClassName('ng-scope layout-row')[0];
                                         barra.style.backgroundColor = 'whitesmoke';  
                                         var texto = barra.firstElementChild.firstElementChild.innerText;                               
@@ -282,7 +282,7 @@ namespace READER
 				            			OcultarBotones(Visibility.Collapsed);
 				            		}
 
-				            		List<HtmlElement> botones = Funciones.GetElementsByClassName(explorador.Document, "button", "md-icon-button md-button md-ink-ripple", false);
+				            		List<HtmlElement> botones = Funciones.GetElementsByClassName(explorador3.Document, "button", "md-icon-button md-button md-ink-ripple", false);
 				            		if(botones.Count > 0)
 				            		{
 					            		HtmlElement botonPantalla = botones.FirstOrDefault(x => x.GetAttribute("ng-click") == "toggleFullscreen()");
@@ -345,8 +345,8 @@ namespace READER
 
                 tituloLibro.Text = stats.ebookTitle;
                 totalLibros.Text = "" + stats.totalEbooks;
-                // The hh format wraps past 24 hours, so a total of 25 hours shows as 01.
-                totalHoras.Text = TimeSpan.FromMilliseconds(stats.totalTime).ToString(@"hh\:mm\:ss");
+                // Hours are counted in full, so a total of 25 hours shows as 25.
+                totalHoras.Text = ((long)TimeSpan.FromMilliseconds(stats.totalTime).TotalHours).ToString("00") + TimeSpan.FromMilliseconds(stats.totalTime).ToString(@"\:mm\:ss");
                 // Pages per hour uses milliseconds converted to hours; for example 90 pages over
                 // 5,400,000 ms, which is 1.5 h, shows 60. Zero time shows "0" so there is no
                 // division by zero.
@@ -359,7 +359,7 @@ namespace READER
                 DateTime ulLec = Funciones.MilisegundosFecha(stats.ebookLastDate).ToLocalTime();
                 ultiLectura1.Text = ulLec.ToShortDateString();
                 ultiLectura2.Text = ulLec.ToShortTimeString();
-                tiempLectura.Text = TimeSpan.FromMilliseconds(stats.ebookTimeReading).ToString(@"hh\:mm\:ss");
+                tiempLectura.Text = ((long)TimeSpan.FromMilliseconds(stats.ebookTimeReading).TotalHours).ToString("00") + TimeSpan.FromMilliseconds(stats.ebookTimeReading).ToString(@"\:mm\:ss");
                 aux = stats.ebookTimeReading / (60.0 * 60 * 1000);
                 pagHorasLibro.Text = aux == 0 ? "0" : "" + Math.Round(stats.ebookPagesRead / aux);
 
@@ -384,6 +384,7 @@ namespace READER
                 // The Y axis is fixed at 0 to 60 in steps of 20.
                 grafico.ChartAreas[0].AxisY.Maximum = 60;
                 grafico.ChartAreas[0].AxisY.Interval = 20;
+                grafico.Series["Horario"].Points.Clear();
 
                 for (int i = 0; i < datos.Length; i++)
                 {
