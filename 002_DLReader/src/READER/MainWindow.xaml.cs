@@ -431,7 +431,7 @@ namespace READER
                     {
                         // A positive value here means the wheel rolled away from the user, which
                         // pages left; zero or negative pages right.
-                        if ((int)m.WParam > 0)
+                        if (unchecked((short)((m.WParam.ToInt64() >> 16) & 0xFFFF)) > 0)
                             ReadingView.ContentArea.ScrollLeftCommandHandler();
                         else
                             ReadingView.ContentArea.ScrollRightCommandHandler();
