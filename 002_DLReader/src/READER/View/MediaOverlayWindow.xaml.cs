@@ -23,10 +23,11 @@ namespace READER.View
     public partial class MediaOverlayWindow : Window
     {
         /// <summary>
-        /// This field is static, so its value carries over to the next window. onWindowLoad only
-        /// ever sets it to true.
+        /// This field is static, but onWindowLoad resets it to false for each new window before
+        /// reading the reader's state.
         /// </summary>
         private static Boolean isPlayingIcon = false;
+        private DispatcherTimer timer;
         private uint defaultColor;
 
         /// <summary>
@@ -77,6 +78,7 @@ namespace READER.View
             FillColor(MainDataProxy.Instance.MainReaderDataProxy.ReaderVO.getColor);
 
             Boolean isPlaying = MainDataProxy.Instance.MainReaderDataProxy.ReaderVO.IsMediaOverlayPlaying;
+            isPlayingIcon = false;
             if (isPlaying)
             {
                 System.Windows.Controls.Button button = (System.Windows.Controls.Button)this.FindName("MediaButton");
@@ -85,7 +87,7 @@ namespace READER.View
             }
 
             //Track changes to MO
-            var timer = new DispatcherTimer();
+            timer = new DispatcherTimer();
             timer.Tick += new EventHandler(dispatcherTimer_Tick);
             timer.Interval = new System.TimeSpan(0, 0, 1);
             timer.Start();
@@ -255,6 +257,10 @@ namespace READER.View
         {
             // Clearing this flag on the reading view lets another overlay window be shown.
             MainWindow.Instance.ReadingView._mediaOverlayShown = false;
+            if (timer != null)
+            {
+                timer.Stop();
+            }
         }
     }
 }
