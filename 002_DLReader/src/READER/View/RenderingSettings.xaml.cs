@@ -92,8 +92,19 @@ namespace READER.View
         private async void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Loaded can fire again when the control is re-shown; a book already set means
-            // handlers are attached and must not be added twice.
-            if (this.libro != null) return;
+            // setup is done and only the handlers removed in Unloaded are attached again.
+            if (this.libro != null)
+            {
+                if (!this.esPDF)
+                {
+                    this.ComboFuentes.SelectionChanged += this.ComboFuentes_SelectionChanged;
+                    this.BarraInterlineado.ValueChanged += this.BarraInterlineado_ValueChanged;
+                    this.TamanoLetra.ValueChanged += this.TamanoLetra_ValueChanged;
+                }
+                else this.opcionesPDF.SelectionChanged += this.opcionesPDF_SelectionChanged;
+                if (App.niveles != null) this.brillo.ValueChanged += this.brillo_ValueChanged;
+                return;
+            }
             //buscar este libro
             this.libro = await Funciones.BuscarLibro(MainDataProxy.Instance.MainReaderDataProxy.ReaderVO.CurrentBook);
             if (this.libro == null)
