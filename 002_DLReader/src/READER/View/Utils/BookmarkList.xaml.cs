@@ -289,6 +289,7 @@ namespace READER.View.Utils
                     if(currentItem == vo)
                     {
                         item.TitleEditable = true;
+                        CurrentEditableItem = item;
                         found = true;
                     }
                     this._bookmarkItemList.Add(item);
@@ -330,11 +331,11 @@ namespace READER.View.Utils
                         // The content column is narrowed by a fixed margin, plus the scrollbar
                         // width when it is showing; for a 300 wide viewer with the scrollbar
                         // visible this gives 300 - 30 - 16 = 254.
-                        width = new GridLength(this.list.ScrollViewerWidth - CONTENTCONTAINER_MARGIN - SCROLLBAR_MARGIN);
+                        width = new GridLength(Math.Max(0, this.list.ScrollViewerWidth - CONTENTCONTAINER_MARGIN - SCROLLBAR_MARGIN));
                     }
                     else
                     {
-                        width = new GridLength(this.list.ScrollViewerWidth - CONTENTCONTAINER_MARGIN);
+                        width = new GridLength(Math.Max(0, this.list.ScrollViewerWidth - CONTENTCONTAINER_MARGIN));
                     }
 
                     foreach (BookmarkItemViewModel item in this._bookmarkItemList)
