@@ -634,6 +634,9 @@ namespace READER.ViewModel
             {
                 LibraryBooks.Add(bvm);
                 NoFiltering(_mainDataProxy.CurrentLibrary.Name);
+
+                if (BooksToAdded.Count > 0)
+                    StartAddBook();
             }
 
             // ACSM records are exempt. Any other record without valid permissions is marked ERROR,
@@ -690,7 +693,8 @@ namespace READER.ViewModel
             if (BooksToAdded.Count > 0)
             {
                 String fname = Path.Combine(App.CarpetaApp, ModelUtils.GetFileName(BooksToAdded[0]));
-                File.Copy(BooksToAdded[0], fname, true);
+                if (fname != BooksToAdded[0])
+                    File.Copy(BooksToAdded[0], fname, true);
                 BooksToAdded.RemoveAt(0);
                 if (!_mainDataProxy.AddBookRecord(_deviceLibraryVO, fname))
                 {
@@ -746,9 +750,9 @@ namespace READER.ViewModel
                 }
             }
 
-            // When the library is now empty, every stored Libro row is deleted. Otherwise only the
-            // row for this record is deleted.
-            if (LibraryBooks.Count == 0)
+            // When the primary library is shown and now empty, every stored Libro row is deleted.
+            // Otherwise only the row for this record is deleted.
+            if (LibraryBooks.Count == 0 && _mainDataProxy.CurrentLibrary == _mainDataProxy.GetPrimaryLibrary())
             {
                 bool cuenta = await Funciones.BorrarTodos<Libro>(App.conexion);
             }
