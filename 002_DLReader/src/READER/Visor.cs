@@ -128,6 +128,7 @@ namespace READER
                 // The previous stream and image are released before the next load.
                 if (memoryStream != null)
                 {
+                    contenido.Image = null;
                     memoryStream.Dispose();
                     if (imagen != null) imagen.Dispose();
                 }
