@@ -40,7 +40,7 @@ namespace DLReader.ViewModels
             LastOpenDate = book.ShownLastOpenDate;
 
            // Each record is expected to be "title|pages|total", with records separated by
-           // newlines. The first record whose first field contains Title wins.
+           // newlines. The first record whose first field equals Title wins.
            string a = (string) Registry.GetValue(App.keyName, "libros", "" );
            
            if (a != "")
@@ -50,7 +50,7 @@ namespace DLReader.ViewModels
                foreach (string res in todo_libros)
                {
                    string[] b = res.Split('|');
-                   if (b[0].Contains(Title))
+                   if (b[0] == Title)
                    {
                        paginas = Convert.ToInt32(b[1]);
                        totalPaginas = Convert.ToInt32(b[2]);
@@ -72,9 +72,9 @@ namespace DLReader.ViewModels
                     if (res != "")
                     {
                         string[] b = res.Split('|');
-                        // Field 0 must contain Author and field 1 must contain Title. Both are
-                        // substring matches.
-                        if (b[1].Contains(Title) && b[0].Contains(Author))
+                        // Field 0 must equal Author and field 1 Title, apart from the whitespace
+                        // that the shown names are trimmed of.
+                        if (b[1].Trim() == Title && b[0].Trim() == Author)
                         {
                             DateTime dateTime = new System.DateTime(1970, 1, 1);
                             dateTime = DateTime.SpecifyKind(dateTime, System.DateTimeKind.Utc);
