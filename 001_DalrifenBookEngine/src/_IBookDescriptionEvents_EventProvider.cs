@@ -27,7 +27,6 @@ namespace Dalrifen.BookEngine {
         /// first add and again after the connection has been released.
         /// </summary>
         private void Init() {
-            IConnectionPoint tmpConnectionPoint = null;
             Guid tmpIID = new Guid(new byte[] {
                         41,
                         60,
@@ -45,8 +44,7 @@ namespace Dalrifen.BookEngine {
                         6,
                         123,
                         215});
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            this.m_ConnectionPoint = ((IConnectionPoint)(tmpConnectionPoint));
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out this.m_ConnectionPoint);
             this.m_aEventSinkHelpers = new ArrayList();
         }
         

@@ -28,7 +28,6 @@ namespace Dalrifen.BookEngine {
         /// removed.
         /// </summary>
         private void Init() {
-            IConnectionPoint tmpConnectionPoint = null;
             // Book event interface IID in Guid byte-array order. A mismatch means no connection
             // point is found.
             Guid tmpIID = new Guid(new byte[] {
@@ -48,8 +47,7 @@ namespace Dalrifen.BookEngine {
                         106,
                         158,
                         170});
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            this.m_ConnectionPoint = ((IConnectionPoint)(tmpConnectionPoint));
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out this.m_ConnectionPoint);
             this.m_aEventSinkHelpers = new ArrayList();
         }
         

@@ -29,7 +29,6 @@ namespace Dalrifen.BookEngine {
         /// the engine is not advised until a handler is subscribed.
         /// </summary>
         private void Init() {
-            IConnectionPoint tmpConnectionPoint = null;
             // Event interface IID in Guid byte-array order. It must match the interface the engine
             // exposes or no connection point is found.
             Guid tmpIID = new Guid(new byte[] {
@@ -49,8 +48,7 @@ namespace Dalrifen.BookEngine {
                         24,
                         217,
                         31});
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            this.m_ConnectionPoint = ((IConnectionPoint)(tmpConnectionPoint));
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out this.m_ConnectionPoint);
             this.m_aEventSinkHelpers = new ArrayList();
         }
         

@@ -9,12 +9,10 @@ namespace Dalrifen.BookEngine {
     /// connection point.
     /// </summary>
     private void Init() {
-      System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
       // ID of the outgoing event interface that FindConnectionPoint asks the container for.
-      System.Guid connectionPointId = new System.Guid(new byte[] { 53,(byte)254,(byte)98,47,(byte)190,(byte)120,(byte)198,(byte)70,
-        (byte)189,(byte)164,(byte)204,(byte)155,(byte)234,(byte)207,(byte)20,(byte)106} );
-      m_ConnectionPointContainer.FindConnectionPoint(ref connectionPointId,out connectionPoint);
-      m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)connectionPoint;
+      System.Guid connectionPointId = new System.Guid(new byte[] { 53,254,98,47,190,120,198,70,
+        189,164,204,155,234,207,20,106} );
+      m_ConnectionPointContainer.FindConnectionPoint(ref connectionPointId,out m_ConnectionPoint);
       m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
     public void add_OnRequestProgress(_IDRMRequestEvents_OnRequestProgressEventHandler handler) {
@@ -52,14 +50,14 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _IDRMRequestEvents_SinkHelper sinkHelper = (_IDRMRequestEvents_SinkHelper)m_aEventSinkHelpers[index];
                   // Completion helpers share this list with this delegate null, hence the null
                   // check. A handler added twice needs two removes, because each remove stops at
                   // the first match.
-                  if (sinkHelper.m_OnRequestProgressDelegate!=null&&((sinkHelper.m_OnRequestProgressDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnRequestProgressDelegate!=null&&sinkHelper.m_OnRequestProgressDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     // count was read before RemoveAt. A value above 1 means other subscriptions
@@ -71,7 +69,7 @@ namespace Dalrifen.BookEngine {
                     // list, so the next add must run Init.
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;
@@ -111,11 +109,11 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _IDRMRequestEvents_SinkHelper sinkHelper = (_IDRMRequestEvents_SinkHelper)m_aEventSinkHelpers[index];
-                  if (sinkHelper.m_OnRequestCompleteDelegate!=null&&((sinkHelper.m_OnRequestCompleteDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnRequestCompleteDelegate!=null&&sinkHelper.m_OnRequestCompleteDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     if (count > 1) {
@@ -123,7 +121,7 @@ namespace Dalrifen.BookEngine {
                     }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;

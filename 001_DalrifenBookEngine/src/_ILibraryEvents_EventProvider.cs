@@ -8,12 +8,10 @@ namespace Dalrifen.BookEngine {
     /// whenever m_ConnectionPoint is null, including after a full teardown by a remove.
     /// </summary>
     private void Init() {
-      System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
       // ID of the outgoing library event interface requested from the container.
-      System.Guid connectionPointId = new System.Guid(new byte[] { 63,(byte)42,(byte)48,12,(byte)231,(byte)108,(byte)244,79,
-        (byte)152,12,(byte)215,(byte)208,(byte)112,(byte)214,(byte)193,23} );
-      m_ConnectionPointContainer.FindConnectionPoint(ref connectionPointId,out connectionPoint);
-      m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)connectionPoint;
+      System.Guid connectionPointId = new System.Guid(new byte[] { 63,42,48,12,231,108,244,79,
+        152,12,215,208,112,214,193,23} );
+      m_ConnectionPointContainer.FindConnectionPoint(ref connectionPointId,out m_ConnectionPoint);
       m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
     public void add_OnBookAdded(_ILibraryEvents_OnBookAddedEventHandler handler) {
@@ -50,13 +48,13 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _ILibraryEvents_SinkHelper sinkHelper = (_ILibraryEvents_SinkHelper)m_aEventSinkHelpers[index];
                   // Only the OnBookAdded slot is compared. Helpers for the removed and loading
                   // events keep it null and are skipped.
-                  if (sinkHelper.m_OnBookAddedDelegate!=null&&((sinkHelper.m_OnBookAddedDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnBookAddedDelegate!=null&&sinkHelper.m_OnBookAddedDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     // Unadvise runs after RemoveAt. If it throws, the helper is already off the
                     // list and the lock is still released.
@@ -70,7 +68,7 @@ namespace Dalrifen.BookEngine {
                     // provider is back in its pre-Init state.
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;
@@ -113,13 +111,13 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _ILibraryEvents_SinkHelper sinkHelper = (_ILibraryEvents_SinkHelper)m_aEventSinkHelpers[index];
                   // Equals on delegates compares target and method, so a new delegate built from
                   // the same method still matches.
-                  if (sinkHelper.m_OnBookRemovedDelegate!=null&&((sinkHelper.m_OnBookRemovedDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnBookRemovedDelegate!=null&&sinkHelper.m_OnBookRemovedDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     if (count > 1) {
@@ -127,7 +125,7 @@ namespace Dalrifen.BookEngine {
                     }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;
@@ -171,11 +169,11 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _ILibraryEvents_SinkHelper sinkHelper = (_ILibraryEvents_SinkHelper)m_aEventSinkHelpers[index];
-                  if (sinkHelper.m_OnProgressLoadingDelegate!=null&&((sinkHelper.m_OnProgressLoadingDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnProgressLoadingDelegate!=null&&sinkHelper.m_OnProgressLoadingDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     if (count > 1) {
@@ -183,7 +181,7 @@ namespace Dalrifen.BookEngine {
                     }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;

@@ -8,12 +8,10 @@ namespace Dalrifen.BookEngine {
     /// first add, and on any add after the final remove cleared both fields.
     /// </summary>
     private void Init() {
-      System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
       // ID of the outgoing renderer event interface passed to FindConnectionPoint.
-      System.Guid connectionPointId = new System.Guid(new byte[] { 77,108,95,(byte)141,55,(byte)208,11,68,(byte)140,(byte)254,(byte)129,4,6,
-        96,(byte)167,3} );
-      m_ConnectionPointContainer.FindConnectionPoint(ref connectionPointId,out connectionPoint);
-      m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)connectionPoint;
+      System.Guid connectionPointId = new System.Guid(new byte[] { 77,108,95,141,55,208,11,68,140,254,129,4,6,
+        96,167,3} );
+      m_ConnectionPointContainer.FindConnectionPoint(ref connectionPointId,out m_ConnectionPoint);
       m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
     public void add_OnScreenChanged(_IRendererEvents_OnScreenChangedEventHandler handler) {
@@ -52,12 +50,12 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _IRendererEvents_SinkHelper sinkHelper = (_IRendererEvents_SinkHelper)m_aEventSinkHelpers[index];
                   // Helpers for the other five renderer events hold null here and are passed over.
-                  if (sinkHelper.m_OnScreenChangedDelegate!=null&&((sinkHelper.m_OnScreenChangedDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnScreenChangedDelegate!=null&&sinkHelper.m_OnScreenChangedDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     // The cookie saved at add time identifies this helper's subscription to the
                     // connection point.
@@ -71,7 +69,7 @@ namespace Dalrifen.BookEngine {
                     // the fields, forcing a fresh Init later.
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;
@@ -116,13 +114,13 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _IRendererEvents_SinkHelper sinkHelper = (_IRendererEvents_SinkHelper)m_aEventSinkHelpers[index];
                   // Stops at the first match: a scroll handler added twice stays subscribed once
                   // after one remove.
-                  if (sinkHelper.m_OnScrollChangedDelegate!=null&&((sinkHelper.m_OnScrollChangedDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnScrollChangedDelegate!=null&&sinkHelper.m_OnScrollChangedDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     if (count > 1) {
@@ -130,7 +128,7 @@ namespace Dalrifen.BookEngine {
                     }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;
@@ -173,13 +171,13 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _IRendererEvents_SinkHelper sinkHelper = (_IRendererEvents_SinkHelper)m_aEventSinkHelpers[index];
                   // Only helpers whose page slot holds an equal delegate qualify; an unknown
                   // handler leaves everything as is.
-                  if (sinkHelper.m_OnPageChangedDelegate!=null&&((sinkHelper.m_OnPageChangedDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnPageChangedDelegate!=null&&sinkHelper.m_OnPageChangedDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     if (count > 1) {
@@ -189,7 +187,7 @@ namespace Dalrifen.BookEngine {
                     // events the earlier helpers served.
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;
@@ -233,13 +231,13 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _IRendererEvents_SinkHelper sinkHelper = (_IRendererEvents_SinkHelper)m_aEventSinkHelpers[index];
                   // Delegate equality, not reference identity, decides the match, so an equivalent
                   // delegate instance also removes the subscription.
-                  if (sinkHelper.m_OnFitChangedDelegate!=null&&((sinkHelper.m_OnFitChangedDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnFitChangedDelegate!=null&&sinkHelper.m_OnFitChangedDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     if (count > 1) {
@@ -247,7 +245,7 @@ namespace Dalrifen.BookEngine {
                     }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;
@@ -290,12 +288,12 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _IRendererEvents_SinkHelper sinkHelper = (_IRendererEvents_SinkHelper)m_aEventSinkHelpers[index];
                   // A null link slot marks a helper that belongs to another event.
-                  if (sinkHelper.m_OnLinkRequestedDelegate!=null&&((sinkHelper.m_OnLinkRequestedDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnLinkRequestedDelegate!=null&&sinkHelper.m_OnLinkRequestedDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     if (count > 1) {
@@ -303,7 +301,7 @@ namespace Dalrifen.BookEngine {
                     }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;
@@ -347,11 +345,11 @@ namespace Dalrifen.BookEngine {
           if (m_aEventSinkHelpers!=null) {
             {
               int count = m_aEventSinkHelpers.Count;
-              int index = (int)(0);
+              int index = 0;
               if (index<count) {
                 do {
                   _IRendererEvents_SinkHelper sinkHelper = (_IRendererEvents_SinkHelper)m_aEventSinkHelpers[index];
-                  if (sinkHelper.m_OnSelectionChangedDelegate!=null&&((sinkHelper.m_OnSelectionChangedDelegate.Equals(handler) ? 1 : 0) & 0xFF)!=0) {
+                  if (sinkHelper.m_OnSelectionChangedDelegate!=null&&sinkHelper.m_OnSelectionChangedDelegate.Equals(handler)) {
                     m_aEventSinkHelpers.RemoveAt(index);
                     m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     if (count > 1) {
@@ -361,7 +359,7 @@ namespace Dalrifen.BookEngine {
                     // a null list and do nothing.
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
-                    m_aEventSinkHelpers = (System.Collections.ArrayList)null;
+                    m_aEventSinkHelpers = null;
                     break;
                   }
                   index++;

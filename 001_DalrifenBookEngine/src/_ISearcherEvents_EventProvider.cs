@@ -27,7 +27,6 @@ namespace Dalrifen.BookEngine {
         /// add and again after a removal has released the connection.
         /// </summary>
         private void Init() {
-            IConnectionPoint tmpConnectionPoint = null;
             Guid tmpIID = new Guid(new byte[] {
                         81,
                         202,
@@ -45,8 +44,7 @@ namespace Dalrifen.BookEngine {
                         208,
                         118,
                         71});
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            this.m_ConnectionPoint = ((IConnectionPoint)(tmpConnectionPoint));
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out this.m_ConnectionPoint);
             this.m_aEventSinkHelpers = new ArrayList();
         }
         
