@@ -9,12 +9,12 @@ namespace Dalrifen.BookEngine
 
     /// <summary>
     /// Runtime-callable wrapper for the native renderer coclass, found by this GUID. The extern
-    /// members have no managed body: each call is forwarded to the COM object. ClassInterface 0
-    /// (None) means no class interface is generated, so callers should go through the implemented
+    /// members have no managed body: each call is forwarded to the COM object. ClassInterface None
+    /// means no class interface is generated, so callers should go through the implemented
     /// interfaces. Renderer events are raised through _IRendererEvents.
     /// </summary>
     [Guid("DB8F13E7-5879-43A2-882A-A14C85D6F654")]
-    [ClassInterface(((short) (0)))]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_IRendererEvents))]
     [ComImport()]
     public class BaseRendererClass : IRenderer, BaseRenderer, _IRendererEvents_Event, System.IDisposable
@@ -105,12 +105,12 @@ namespace Dalrifen.BookEngine
 
 
     /// <summary>
-    /// TypeLibType 2 is the FCanCreate flag, so this coclass may be instantiated directly. Book
+    /// FCanCreate means this coclass may be instantiated directly. Book
     /// events come through _IBookEvents.
     /// </summary>
     [Guid("D8183C88-3F5C-4028-B6AB-B22BCBF11357")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_IBookEvents))]
     [ComImport()]
     public class BookClass : IBook, Book, _IBookEvents_Event, System.IDisposable
@@ -184,7 +184,7 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("FB49A1F3-5F49-4752-8EB3-03A9595A161F")]
-    [ClassInterface(((short) (0)))]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComImport()]
     public class BookErrorClass : IBookError, BookError, System.IDisposable
     {
@@ -234,7 +234,7 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("40180EB1-E071-4858-91AA-5CF7FF5CE14D")]
-    [ClassInterface(((short) (0)))]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComImport()]
     public class BookThumbnailClass : IBookThumbnail, BookThumbnail
     {
@@ -279,8 +279,8 @@ namespace Dalrifen.BookEngine
     /// DispId 6 and Init has 10 in every one of them, matching the shared request layout.
     /// </summary>
     [Guid("66541D23-159A-4B4E-9AF6-873B685C02AF")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_ICloudRequestEvents))]
     [ComImport()]
     public class CloudAdjustBooksRequestClass : ICloudAdjustBooksRequest, CloudAdjustBooksRequest, _ICloudRequestEvents_Event, System.IDisposable
@@ -320,8 +320,8 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("7179ACF8-A3E1-4878-8621-70E753C4ACCB")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComImport()]
     public class CloudBookMetadataClass : ICloudBookMetadata, CloudBookMetadata
     {
@@ -346,8 +346,8 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("6419837E-4914-48AB-89A6-BDB1C3FD4EFA")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_ICloudRequestEvents))]
     [ComImport()]
     public class CloudGetBookDataRequestClass : ICloudGetBookDataRequest, CloudGetBookDataRequest, _ICloudRequestEvents_Event, System.IDisposable
@@ -370,8 +370,8 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("4B9E4263-AAC6-4692-A898-B806DF9B6E09")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_ICloudRequestEvents))]
     [ComImport()]
     public class CloudGetDistributorsRequestClass : ICloudGetDistributorsRequest, CloudGetDistributorsRequest, _ICloudRequestEvents_Event, System.IDisposable
@@ -394,8 +394,8 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("89E2DD48-2DF3-4C14-B3FA-BC6C0538635A")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_ICloudRequestEvents))]
     [ComImport()]
     public class CloudGetFulfilledBooksRequestClass : ICloudGetFulfilledBooksRequest, CloudGetFulfilledBooksRequest, _ICloudRequestEvents_Event, System.IDisposable
@@ -418,8 +418,8 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("2CFFD0D5-6A45-4461-A090-1C1F0AF67FD7")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_ICloudRequestEvents))]
     [ComImport()]
     public class CloudPutBookDataRequestClass : ICloudPutBookDataRequest, CloudPutBookDataRequest, _ICloudRequestEvents_Event, System.IDisposable
@@ -442,8 +442,8 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("EBA880F8-4407-4F88-8213-303E7A3F6DC7")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComImport()]
     public class CloudReadingLocationClass : ICloudReadingLocation, CloudReadingLocation
     {
@@ -465,7 +465,7 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("FAA08F7B-706A-48DB-8FD0-6170547F2F57")]
-    [ClassInterface(((short) (0)))]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_ICloudRequestEvents))]
     [ComImport()]
     public class CloudRequestClass : ICloudRequest, CloudRequest, _ICloudRequestEvents_Event, System.IDisposable
@@ -485,7 +485,7 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("A3735CF1-681F-494D-B9F1-0A66BD87BCB4")]
-    [ClassInterface(((short) (0)))]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComImport()]
     public class CloudSchedulerClass : ICloudScheduler, CloudScheduler
     {
@@ -507,23 +507,23 @@ namespace Dalrifen.BookEngine
     /// collections.
     /// </summary>
     [Guid("588ED436-2D24-4DF6-A71C-E479F40F7BAF")]
-    [ClassInterface(((short) (0)))]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComImport()]
     public class CollectionEnumeratorClass : System.Collections.IEnumerator, CollectionEnumerator
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
-        [DispId(((int) (0x60030000)))]
+        [DispId(0x60030000)]
         public virtual extern bool MoveNext();
-        [DispId(((int) (0x60030001)))]
+        [DispId(0x60030001)]
         public virtual extern object Current
         {
             [MethodImpl(MethodImplOptions.InternalCall)]
-            [DispId(((int) (0x60030001)))]
+            [DispId(0x60030001)]
             [return: MarshalAs(UnmanagedType.Struct)]
             get;
         }
         [MethodImpl(MethodImplOptions.InternalCall)]
-        [DispId(((int) (0x60030002)))]
+        [DispId(0x60030002)]
         public virtual extern void Reset();
     }
 
@@ -556,8 +556,8 @@ namespace Dalrifen.BookEngine
     /// _IDRMRequestEvents.
     /// </summary>
     [Guid("0F2D94D9-6908-4F9D-8C0C-A62E90CFC83C")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_IDRMRequestEvents))]
     [ComImport()]
     public class DRMAccountJoinRequestClass : IDRMAccountJoinRequest, DRMAccountJoinRequest, _IDRMRequestEvents_Event, System.IDisposable
@@ -588,7 +588,7 @@ namespace Dalrifen.BookEngine
     /// is also what CloudGetFulfilledBooksRequest.Init takes.
     /// </summary>
     [Guid("841B0F52-86A7-40C8-9045-8DC216FBF14A")]
-    [ClassInterface(((short) (0)))]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComImport()]
     public class DRMActivationClass : IDRMActivation, DRMActivation, System.IDisposable
     {
@@ -608,8 +608,8 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("A54F5E66-ACFC-4EAB-BB1F-6DF9613E133C")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_IDRMRequestEvents))]
     [ComImport()]
     public class DRMActivationRequestClass : IDRMActivationRequest, DRMActivationRequest, _IDRMRequestEvents_Event, System.IDisposable
@@ -634,8 +634,8 @@ namespace Dalrifen.BookEngine
 
 
     [Guid("D0EDC5D5-8DD3-4BC6-BEEF-ACE9EDB4F4E6")]
-    [TypeLibType(((short) (2)))]
-    [ClassInterface(((short) (0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(_IDRMRequestEvents))]
     [ComImport()]
     public class DRMCheckJoiningResultRequestClass : IDRMCheckJoiningResultRequest, DRMCheckJoiningResultRequest, _IDRMRequestEvents_Event, System.IDisposable
