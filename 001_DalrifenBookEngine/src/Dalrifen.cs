@@ -19,11 +19,11 @@ namespace Dalrifen.BookEngine
 		public Int32 m_dwCookie;
 		public _IDRMRequestEvents_OnRequestProgressEventHandler  m_OnRequestProgressDelegate;
 		public _IDRMRequestEvents_OnRequestCompleteEventHandler  m_OnRequestCompleteDelegate;
-		public void OnRequestProgress (ProgressInfoType a, double b) {
+		public void OnRequestProgress (ProgressInfoType infoType, double progress) {
 			// A slot with no handler makes the event a no-op, so the engine can raise events
 			// whether or not the host subscribed to this one.
 			if (m_OnRequestProgressDelegate != null) {
-				m_OnRequestProgressDelegate (a, b);
+				m_OnRequestProgressDelegate (infoType, progress);
 			}
 		}
 
@@ -31,9 +31,9 @@ namespace Dalrifen.BookEngine
 		/// The completion result is passed through unchanged; this relay neither inspects nor
 		/// reacts to an error value.
 		/// </summary>
-		public void OnRequestComplete (Errors a) {
+		public void OnRequestComplete (Errors errorCode) {
 			if (m_OnRequestCompleteDelegate != null) {
-				m_OnRequestCompleteDelegate (a);
+				m_OnRequestCompleteDelegate (errorCode);
 			}
 		}
 
@@ -58,23 +58,23 @@ namespace Dalrifen.BookEngine
 		public _ILibraryEvents_OnBookAddedEventHandler  m_OnBookAddedDelegate;
 		public _ILibraryEvents_OnBookRemovedEventHandler  m_OnBookRemovedDelegate;
 		public _ILibraryEvents_OnProgressLoadingEventHandler  m_OnProgressLoadingDelegate;
-		public void OnBookAdded (Library a, BookDescription b, bool c) {
+		public void OnBookAdded (Library thisLibrary, BookDescription book, bool fromFulfillment) {
 			// The field is read once for the null test and once for the call, so clearing it in
 			// between would make the call hit a null delegate.
 			if (m_OnBookAddedDelegate != null) {
-				m_OnBookAddedDelegate (a, b, c);
+				m_OnBookAddedDelegate (thisLibrary, book, fromFulfillment);
 			}
 		}
 
-		public void OnBookRemoved (Library a, BookDescription b) {
+		public void OnBookRemoved (Library thisLibrary, BookDescription book) {
 			if (m_OnBookRemovedDelegate != null) {
-				m_OnBookRemovedDelegate (a, b);
+				m_OnBookRemovedDelegate (thisLibrary, book);
 			}
 		}
 
-		public void OnProgressLoading (Library a, bool b) {
+		public void OnProgressLoading (Library thisLibrary, bool loaded) {
 			if (m_OnProgressLoadingDelegate != null) {
-				m_OnProgressLoadingDelegate (a, b);
+				m_OnProgressLoadingDelegate (thisLibrary, loaded);
 			}
 		}
 
@@ -109,30 +109,30 @@ namespace Dalrifen.BookEngine
 			}
 		}
 
-		public void OnScrollChanged (double a, double b, double c) {
+		public void OnScrollChanged (double documentSize, double newScroll, double newScreenExtent) {
 			if (m_OnScrollChangedDelegate != null) {
-				m_OnScrollChangedDelegate (a, b, c);
+				m_OnScrollChangedDelegate (documentSize, newScroll, newScreenExtent);
 			}
 		}
 
-		public void OnPageChanged (int a) {
+		public void OnPageChanged (int newPage) {
 			if (m_OnPageChangedDelegate != null) {
-				m_OnPageChangedDelegate (a);
+				m_OnPageChangedDelegate (newPage);
 			}
 		}
 
-		public void OnFitChanged (int a) {
+		public void OnFitChanged (int newFit) {
 			if (m_OnFitChangedDelegate != null) {
-				m_OnFitChangedDelegate (a);
+				m_OnFitChangedDelegate (newFit);
 			}
 		}
 
 		/// <summary>
 		/// The string is forwarded as received, even when it is null or empty.
 		/// </summary>
-		public void OnLinkRequested (string a) {
+		public void OnLinkRequested (string url) {
 			if (m_OnLinkRequestedDelegate != null) {
-				m_OnLinkRequestedDelegate (a);
+				m_OnLinkRequestedDelegate (url);
 			}
 		}
 
@@ -166,15 +166,15 @@ namespace Dalrifen.BookEngine
 		public Int32 m_dwCookie;
 		public _ICloudRequestEvents_OnRequestProgressEventHandler  m_OnRequestProgressDelegate;
 		public _ICloudRequestEvents_OnRequestCompleteEventHandler  m_OnRequestCompleteDelegate;
-		public void OnRequestProgress (CloudRequest a, ProgressInfoType b, double c) {
+		public void OnRequestProgress (CloudRequest thisRequest, ProgressInfoType infoType, double progress) {
 			if (m_OnRequestProgressDelegate != null) {
-				m_OnRequestProgressDelegate (a, b, c);
+				m_OnRequestProgressDelegate (thisRequest, infoType, progress);
 			}
 		}
 
-		public void OnRequestComplete (CloudRequest a, Errors b) {
+		public void OnRequestComplete (CloudRequest thisRequest, Errors errorCode) {
 			if (m_OnRequestCompleteDelegate != null) {
-				m_OnRequestCompleteDelegate (a, b);
+				m_OnRequestCompleteDelegate (thisRequest, errorCode);
 			}
 		}
 

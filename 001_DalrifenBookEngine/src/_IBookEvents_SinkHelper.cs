@@ -51,10 +51,10 @@ public sealed class _IBookEvents_SinkHelper : _IBookEvents
         m_OnPasswordRequestDelegate(book);
     }
 
-    public void OnProgressNotification(Book book, bool finished)
+    public void OnProgressNotification(Book book, bool inProgress)
     {
       if (m_OnProgressNotificationDelegate != null)
-        m_OnProgressNotificationDelegate(book, finished);
+        m_OnProgressNotificationDelegate(book, inProgress);
     }
 
     public void OnReportError(Book book, Errors error)

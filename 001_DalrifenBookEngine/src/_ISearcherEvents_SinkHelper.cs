@@ -21,10 +21,10 @@ public sealed class _ISearcherEvents_SinkHelper : _ISearcherEvents
       m_OnReportSearchProgressDelegate = null;
     }
 
-    public void OnReportSearchProgress(int current, int total, double progress)
+    public void OnReportSearchProgress(int begin, int end, double progress)
     {
       if (m_OnReportSearchProgressDelegate != null)
-        m_OnReportSearchProgressDelegate(current, total, progress);
+        m_OnReportSearchProgressDelegate(begin, end, progress);
     }
 }
 }
