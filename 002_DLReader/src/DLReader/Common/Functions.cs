@@ -89,21 +89,16 @@ namespace DLReader.Common
 
         public static void CopyTo(this Microsoft.Win32.RegistryKey src, Microsoft.Win32.RegistryKey dst)
         {
-            string valueName;
-
-            foreach (var valueNameLoopVariable in src.GetValueNames())
+            foreach (var valueName in src.GetValueNames())
             {
-                valueName = valueNameLoopVariable;
                 dst.SetValue(valueName, src.GetValue(valueName), src.GetValueKind(valueName));
             }
 
-            string subKeyName;
             Microsoft.Win32.RegistryKey srcSubKey;
             Microsoft.Win32.RegistryKey dstSubKey;
 
-            foreach (var subKeyNameLoopVariable in src.GetSubKeyNames())
+            foreach (var subKeyName in src.GetSubKeyNames())
             {
-                subKeyName = subKeyNameLoopVariable;
                 srcSubKey = src.OpenSubKey(subKeyName, false);
                 try
                 {
@@ -112,7 +107,7 @@ namespace DLReader.Common
                 }
                 finally
                 {
-                    if (srcSubKey != null) ((IDisposable)srcSubKey).Dispose();
+                    if (srcSubKey != null) srcSubKey.Dispose();
                 }
             }
         }
@@ -241,13 +236,13 @@ namespace DLReader.Common
         {
             XmlDocument doc = new XmlDocument();
             doc.Load(ruta);
-            XmlElement pkgElm = TryGetXMLNode(doc.DocumentElement, "resourceItemInfo");
+            XmlElement resourceItemInfo = TryGetXMLNode(doc.DocumentElement, "resourceItemInfo");
 
-            if (pkgElm == null)
+            if (resourceItemInfo == null)
             {
                 throw new XmlException("Fake exception");
             }
-            return pkgElm;
+            return resourceItemInfo;
         }
 
 

@@ -279,12 +279,12 @@ namespace DLReader.Logic
 				doc.XmlResolver = null;
 				doc.Load(acsmFilePath);
 
-				XmlElement fulfillmentToken = TryGetXMLNode(doc.DocumentElement, "resourceItemInfo");
+				XmlElement resourceItemInfo = TryGetXMLNode(doc.DocumentElement, "resourceItemInfo");
 				// Throwing here jumps to the XmlException handler, so a token without
 				// resourceItemInfo leaves the description unchanged.
-				if (fulfillmentToken == null) throw new XmlException("Fake exception");
+				if (resourceItemInfo == null) throw new XmlException("Fake exception");
 
-				XmlElement metadata = TryGetXMLNode(fulfillmentToken, "metadata");
+				XmlElement metadata = TryGetXMLNode(resourceItemInfo, "metadata");
 				if (metadata == null) throw new XmlException("Fake exception");
 
 				description.Author = GetXMLValue(metadata, "dc:creator", description.Author);
@@ -297,7 +297,7 @@ namespace DLReader.Logic
 				description.Language = GetXMLValue(metadata, "dc:language", description.Language);
 
 				// extra properties
-				resourceId = GetXMLValue(fulfillmentToken, "resource", "");
+				resourceId = GetXMLValue(resourceItemInfo, "resource", "");
 
 				string thumbnailUrl = GetXMLValue(metadata, "thumbnailURL", String.Empty);
 
@@ -330,10 +330,10 @@ namespace DLReader.Logic
 				doc.XmlResolver = null;
 
 				doc.LoadXml(acsmText);
-				XmlElement fulfillmentToken = TryGetXMLNode(doc.DocumentElement, "resourceItemInfo");
-				if (fulfillmentToken == null) throw new XmlException("Fake exception");
+				XmlElement resourceItemInfo = TryGetXMLNode(doc.DocumentElement, "resourceItemInfo");
+				if (resourceItemInfo == null) throw new XmlException("Fake exception");
 
-				resourceId = GetXMLValue(fulfillmentToken, "resource", "");
+				resourceId = GetXMLValue(resourceItemInfo, "resource", "");
 			}
 			catch (Exception)
 			{

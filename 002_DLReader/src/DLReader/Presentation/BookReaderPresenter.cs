@@ -162,7 +162,7 @@ namespace DLReader.Presentation
           OnRendererPageChanged(page);
         }
 
-        this.Renderer.Scroll = (double)page;
+        this.Renderer.Scroll = page;
       }
     }
 
@@ -377,7 +377,7 @@ namespace DLReader.Presentation
         // EPUB pages get a 25-unit first margin and zero for the rest.
         if (this.IsEpub == true)
         {
-          ((EpubRenderer)(this.Renderer as EpubRenderer)).SetMargins(25, 0, 0, 0);
+          ((EpubRenderer)this.Renderer).SetMargins(25, 0, 0, 0);
         }
       }
     }
@@ -519,8 +519,7 @@ namespace DLReader.Presentation
 
     private bool AcceptEvents()
     {
-      bool ret = this.HasRenderer && this.acceptsEvents;
-      return ret;
+      return this.HasRenderer && this.acceptsEvents;
     }
 
     /// <summary>
@@ -596,24 +595,20 @@ namespace DLReader.Presentation
     {
       uint argbColor = (uint)color.ToArgb();
 
-      uint bgr_red = argbColor & 0x000000FF;
-      uint bgr_blue = (argbColor & 0x00FF0000) >> 16;
-      uint bgr_green = argbColor & 0x0000FF00;
+      uint blue = argbColor & 0x000000FF;
+      uint red = (argbColor & 0x00FF0000) >> 16;
+      uint green = argbColor & 0x0000FF00;
 
-      uint result = (bgr_red << 16) | bgr_blue | bgr_green;
-
-      return result;
+      return (blue << 16) | red | green;
     }
 
     private Color ColorrefToColor(uint colorref)
     {
-      Color result = Color.FromArgb(
+      return Color.FromArgb(
         ((int)colorref & 0x000000FF),
         (((int)colorref >> 8) & 0x000000FF),
         (((int)colorref >> 16) & 0x000000FF)
       );
-
-      return result;
     }
 
     private void SetPageProgressionDirection(PageProgressionDirection progressionDirection)

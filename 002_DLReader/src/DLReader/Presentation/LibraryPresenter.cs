@@ -59,7 +59,7 @@ namespace DLReader.Presentation
 
 		private CloudGetDistributorsRequest getDistributorsRequest;
 
-		private ProgressDialog result;
+		private ProgressDialog progressDialog;
 
 		private WaitDialog dialog;
 		private String men_devolver;
@@ -99,24 +99,24 @@ namespace DLReader.Presentation
 		/// </summary>
 		private void OnReturnLoanChanged()
 		{
-			result.Close();
+			progressDialog.Close();
 			RemoveSelectedBooks();
 		}
 
 		public void OnReturnLoanError(Errors error)
 		{
-			result.Close();
+			progressDialog.Close();
             MessageBox.Show(Localizer.GetTranslation("RETURN_LOAN_ERROR"), Properties.Resources.nombreApp, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 		}
 
 		private void OnTransferChanged()
 		{
-			result.Close();
+			progressDialog.Close();
 		}
 
 		public void OnTransferError(Errors error)
 		{
-			result.Close();
+			progressDialog.Close();
             MessageBox.Show("Error al transferir los token de préstamos.", Properties.Resources.nombreApp, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 		}
 
@@ -517,8 +517,8 @@ namespace DLReader.Presentation
 			if (this.selectedBooks.Count == 1)
 			{
 				dialog = new WaitDialog(men_devolver);
-				result = new ProgressDialog(dialog);
-				result.Show();
+				progressDialog = new ProgressDialog(dialog);
+				progressDialog.Show();
 				// The single selected book must be a LocalBook, or FulfillmentId is read from
 				// null.
 				LocalBook book = selectedBooks[0].Book as LocalBook;
@@ -529,8 +529,8 @@ namespace DLReader.Presentation
 		public void CopiarLibro()
 		{
 			dialog = new WaitDialog(Localizer.GetTranslation("copying_books"));
-			result = new ProgressDialog(dialog);
-			result.Show();
+			progressDialog = new ProgressDialog(dialog);
+			progressDialog.Show();
 
 			string s = "vv";
 
@@ -557,7 +557,7 @@ namespace DLReader.Presentation
 			if(obtenerToken)
                 transferManager.ReturnLoan(s, s, s);
 			else
-				result.Close();
+				progressDialog.Close();
 		}
 
 		public bool IsBookSupported(string path)
@@ -842,7 +842,7 @@ namespace DLReader.Presentation
 
 			// ClearBooks and the view rebuild can drop selections through view callbacks, so the
 			// selection is saved first and restored and announced afterwards.
-			var luckySelection = new List<BookPresentation>(this.selectedBooks);
+			var savedSelection = new List<BookPresentation>(this.selectedBooks);
 
 			this.View.ClearBooks();
 
@@ -852,7 +852,7 @@ namespace DLReader.Presentation
 				book.View = this.View.InsertBook(i, book);
 			}
 
-			this.selectedBooks = luckySelection;
+			this.selectedBooks = savedSelection;
 			this.RaiseSelectedBooksChanged(this.selectedBooks, null);
 		}
 

@@ -15,7 +15,7 @@ namespace DLReader.Presentation
         private ISearchView view;
         private Searcher searcher;
         
-        private bool ei;
+        private bool highlightAll;
         private bool nearestSelected;
 
         /// <summary>
@@ -25,11 +25,11 @@ namespace DLReader.Presentation
         {
             get
             {
-                return ei;
+                return highlightAll;
             }
             set
             {
-                ei = value;
+                highlightAll = value;
             }
         }
 

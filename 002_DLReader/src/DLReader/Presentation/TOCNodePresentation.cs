@@ -24,12 +24,12 @@ namespace DLReader.Presentation
 
 		public string Title
 		{
-			get { return ((Dalrifen.BookEngine.ITOCNode)node).Title; }
+			get { return node.Title; }
 		}
 		
 		public bool HasChildren
 		{
-			get { return ((Dalrifen.BookEngine.ITOCNode)node).ChildCount > 0; }
+			get { return node.ChildCount > 0; }
 		}
 		
 		ITOCView _view;
@@ -51,10 +51,10 @@ namespace DLReader.Presentation
 		/// </summary>
 		public void FillWithChildren(DLReader.Presentation.Interfaces.ITOCNode viewNode)
 		{
-			int count = ((Dalrifen.BookEngine.ITOCNode)node).ChildCount;
+			int count = node.ChildCount;
 			for (int i = 0; i < count; i++)
 			{
-				TOCNode child = ((Dalrifen.BookEngine.ITOCNode)node).GetChild(i);
+				TOCNode child = node.GetChild(i);
 				var childPres = new TOCNodePresentation();
 				childPres.Init(renderer, child);
 				viewNode.AddChild(childPres);

@@ -210,11 +210,11 @@ namespace DLReader.Presentation
 			//If new book type is ACSM, allows to override it
 			if (extension.ToLowerInvariant().Contains("acsm"))
 			{
-				System.Xml.XmlElement rootNode = Functions.AbrirXML(downloadingState.currentTmpFileName);
-				System.Xml.XmlElement metadataNode = Functions.TryGetXMLNode(rootNode, "metadata");
+				System.Xml.XmlElement resourceItemInfo = Functions.AbrirXML(downloadingState.currentTmpFileName);
+				System.Xml.XmlElement metadataNode = Functions.TryGetXMLNode(resourceItemInfo, "metadata");
 				if (metadataNode == null) throw new System.Xml.XmlException("Fake exception"); //This is an ansyncrounus event
 				
-				string resourceFullcode = Functions.GetXMLValue(rootNode, "resource", "");
+				string resourceFullcode = Functions.GetXMLValue(resourceItemInfo, "resource", "");
 				foreach (BookBase book in App.presenter.Library.Books)
 				{
 					string resourceId;
