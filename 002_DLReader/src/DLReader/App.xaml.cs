@@ -447,14 +447,14 @@ namespace DLReader
                 DLReader.Views.MainWindow mv = (this.MainWindow as DLReader.Views.MainWindow);
                 if (mv.IsLoaded == false || (mv.IsVisible && mv.IsLoaded))
                 {
-                    (this.MainWindow as DLReader.Views.MainWindow).ProcessArguments(arguments);
+                    mv.ProcessArguments(arguments);
 
                     if (arguments != null && arguments.Length > 0)
                     {
 
                         App.abrirLibro = arguments[0];
                     }
-                    ((DLReader.Views.MainWindow)this.MainWindow).AbrirLibro();
+                    mv.AbrirLibro();
                 }
                 else
                 {

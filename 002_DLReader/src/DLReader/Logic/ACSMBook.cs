@@ -20,7 +20,7 @@ namespace DLReader.Logic
 		/// The engine's progress reports stop below this value, so listeners see at most 99 from it;
 		/// FulfillBook itself sends this value once fulfilment has ended.
 		/// </summary>
-		private const int COMPLETION_PERCENT = 100;
+		internal const int COMPLETION_PERCENT = 100;
 
 		public delegate void delBookProgressReport(ACSMBook book, int progress);
 		public event delBookProgressReport ProgressReport;

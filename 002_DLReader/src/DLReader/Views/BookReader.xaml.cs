@@ -79,7 +79,7 @@ namespace DLReader.Views
             Dalrifen.BookEngine.IRenderer renderer = BookReaderViewModel.Presenter.BookRenderer.Renderer;
             if(renderer is Dalrifen.BookEngine.EpubRenderer)
             {
-                ((Dalrifen.BookEngine.IEpubRenderer)(renderer as Dalrifen.BookEngine.EpubRenderer)).SetCSSMediaType(tipoModo);
+                ((Dalrifen.BookEngine.EpubRenderer)renderer).SetCSSMediaType(tipoModo);
                 // Only EPUB content gets the theme colours (1 white, 2 black, anything else
                 // sepia); other renderers use the colour from resources.
                 if (modo == 1)
@@ -222,7 +222,7 @@ namespace DLReader.Views
                     break;
                 case Key.Up:
                     scrollMode = ScrollEventType.SmallDecrement;
-                    newValue = scrollBar.Value - .1;
+                    newValue = scrollBar.Value - ViewModels.BookReaderViewModel.ScrollLineChange;
                     break;
                 case Key.Left :
                     scrollMode = ScrollEventType.LargeDecrement;
@@ -237,7 +237,7 @@ namespace DLReader.Views
                     break;
                 case Key.Down:
                     scrollMode = ScrollEventType.SmallIncrement;
-                    newValue = scrollBar.Value + .1;
+                    newValue = scrollBar.Value + ViewModels.BookReaderViewModel.ScrollLineChange;
                     break;
                     case Key.Right:
                     scrollMode = ScrollEventType.LargeIncrement;
@@ -363,14 +363,13 @@ namespace DLReader.Views
             // The image column gets what remains after the scroll bar (when visible) and both
             // borders; the result is clamped at zero so it never goes negative.
             surfaceSize.Width = Math.Max(logicalViewFullSize.Width - widthOfScrollBar - leftBorder.ActualWidth - rightBorder.ActualWidth, 0);
-            return new Size(surfaceSize.Width, surfaceSize.Height);
+            return surfaceSize;
         }
 
         private Point GetMousePosition(MouseEventArgs e)
         {
             var logicalMousePosition = e.GetPosition(image);
-            var position = GetPhysicalPoint(logicalMousePosition);
-            return position;
+            return GetPhysicalPoint(logicalMousePosition);
         }
 
         private void UpdateViewModelSize(Size newSize)

@@ -115,7 +115,7 @@ namespace DLReader.Presentation.Books
         case 0:
           this.downloadDialog.Show();
           break;
-        case 100:
+        case LOGIC.ACSMBook.COMPLETION_PERCENT:
           this.downloadDialog.Close();
           this.downloadDialog = null;
           break;
