@@ -56,15 +56,15 @@ namespace DLReader
 
 			if ((int)width != Width || (int)height != Height)
 			{
-				double baseDpiX = bookReaderView.ActualDpiX;
-				double baseDpiY = bookReaderView.ActualDpiY;
+				double actualDpiX = bookReaderView.ActualDpiX;
+				double actualDpiY = bookReaderView.ActualDpiY;
 
-				int adjustedWidth = (int)Math.Ceiling(width * baseDpiX / bookReaderView.BaseDpiX);
-				int adjustedHeight = (int)Math.Ceiling(height * baseDpiY / bookReaderView.BaseDpiY);
+				int adjustedWidth = (int)Math.Ceiling(width * actualDpiX / bookReaderView.BaseDpiX);
+				int adjustedHeight = (int)Math.Ceiling(height * actualDpiY / bookReaderView.BaseDpiY);
 
 				// A zero-sized region leaves the bitmap null, which Width and Height report as 0.
 				available = available && (adjustedWidth != 0) && (adjustedHeight != 0);
-				bitmap = available ? new WriteableBitmap(adjustedWidth, adjustedHeight, baseDpiX, baseDpiY, PixelFormats.Bgr32, null) : null;
+				bitmap = available ? new WriteableBitmap(adjustedWidth, adjustedHeight, actualDpiX, actualDpiY, PixelFormats.Bgr32, null) : null;
 				resultValue = true;
 			}
 

@@ -6,7 +6,7 @@ namespace DLReader.Configuration
     /// <remarks>
     /// Use this interface to abstract the way you store and retrieve key/value pairs.
     /// </remarks>
-    /// <seealso cref="DLReader.Configuration.ApplicationConfiguration"/>
+    /// <seealso cref="DLReader.Configuration.AppConfiguration"/>
     public interface IConfiguration
     {
         /// <summary>

@@ -173,17 +173,17 @@ namespace DLReader.Logic {
                 OnReplaceBook(book, (LocalBook)GetBook(filePath));
                 libraryInternal.DeleteBook(oldIndex);
             } else if (book is CloudBook) {
-                var book2 = CreateBook(book.Description, false);
+                var newBook = CreateBook(book.Description, false);
 
                 // The new book joins the list without a BookAdded event, since listeners learn of
                 // it through BookReplaced instead.
-                AddBookItem(book2, false);
-                OnReplaceBook(book, book2);
+                AddBookItem(newBook, false);
+                OnReplaceBook(book, newBook);
             } else if (book is LocalBook && book.Description.StorageType == BookStorageType.Remote) {
-                var book3 = CreateBook(book.Description, false);
+                var newBook = CreateBook(book.Description, false);
 
-                AddBookItem(book3, false);
-                OnReplaceBook(book, book3);
+                AddBookItem(newBook, false);
+                OnReplaceBook(book, newBook);
             } else {
                 Debug.WriteLine("ReplaceBook: Do not know in which case we hit this?");
             }

@@ -47,7 +47,7 @@ namespace DLReader.ViewModels
         private double dpiX;
         private double dpiY;
 
-        private BookReaderBottomToolbarViewModel bookToolbarViewModel;
+        private BookReaderBottomToolbarViewModel bottomToolbarViewModel;
         private PageProgressionDirection pageProgressionDirection;
         private System.Windows.Input.Cursor cursor;
 
@@ -268,12 +268,12 @@ namespace DLReader.ViewModels
 
         public BookReaderBottomToolbarViewModel BottomToolbarViewModel
         {
-            get { return bookToolbarViewModel; }
+            get { return bottomToolbarViewModel; }
             // Assigning the toolbar also hands it the shared scroll bar model so both stay bound
             // to one scroll state; a null value throws here.
-            set { bookToolbarViewModel = value;
+            set { bottomToolbarViewModel = value;
                 //Scroll binding
-                bookToolbarViewModel.ScrollViewModel = scrollBarViewModel;
+                bottomToolbarViewModel.ScrollViewModel = scrollBarViewModel;
             }
         }
         //For Highlights (In context menu)

@@ -33,18 +33,18 @@ namespace DLReader.Views {
           }
           //attach a handler to the hosted content's "Navigated" event
           Type webBrowserType = this.Frame.Content.GetType();
-          EventInfo webBrowserDocumentCompleted = webBrowserType.GetEvent("Navigated");
+          EventInfo navigatedEvent = webBrowserType.GetEvent("Navigated");
           // Content with no Navigated event gets no title tracking.
-          if (webBrowserDocumentCompleted == null) return;
+          if (navigatedEvent == null) return;
 
           // BrowserNavigatedHandler is looked up by name, and its signature must fit the event's
           // handler type, or CreateDelegate throws.
-          Delegate webBrowserDocumentCompletedHandler =
-              Delegate.CreateDelegate(webBrowserDocumentCompleted.EventHandlerType,
+          Delegate navigatedHandler =
+              Delegate.CreateDelegate(navigatedEvent.EventHandlerType,
                   this,
                   this.GetType().GetMethod("BrowserNavigatedHandler", BindingFlags.Instance | BindingFlags.NonPublic)
               );
-          webBrowserDocumentCompleted.AddEventHandler(Frame.Content, webBrowserDocumentCompletedHandler);
+          navigatedEvent.AddEventHandler(Frame.Content, navigatedHandler);
         };
       // Becoming visible only sets a flag. The history is then cleared on the next navigation, so
       // Back cannot reach pages from an earlier visit.

@@ -372,7 +372,7 @@ namespace DLReader.Views
                     // Each handler is wrapped in quotes so it can be spliced into setAttribute as
                     // a JavaScript string. The number passed to GuardarColor matches the button
                     // index below: white 0, #fef0db 1, grey 2, black 3.
-                    string colorBlanco = "\"document.getElementsByClassName('ng-scope layout-row')[0].style.backgroundColor = '#fef0db'; window.external.GuardarColor(1)\"";
+                    string colorSepia = "\"document.getElementsByClassName('ng-scope layout-row')[0].style.backgroundColor = '#fef0db'; window.external.GuardarColor(1)\"";
                     string colorGris = "\"document.getElementsByClassName('ng-scope layout-row')[0].style.backgroundColor = '#aaaaaa'; window.external.GuardarColor(2)\"";
                     string colorNegro = "\"document.getElementsByClassName('ng-scope layout-row')[0].style.backgroundColor = 'black'; window.external.GuardarColor(3)\"";
                     string colorWhite = "\"document.getElementsByClassName('ng-scope layout-row')[0].style.backgroundColor = 'white'; window.external.GuardarColor(0)\"";
@@ -396,7 +396,7 @@ namespace DLReader.Views
                                   var botones = [document.getElementsByName('backgroundColor.white')[0], document.getElementsByName('backgroundColor.yellow')[0], 
                                     document.getElementsByName('backgroundColor.grey')[0], document.getElementsByName('backgroundColor.black')[0]];
                                   botones[0].setAttribute('onclick', "+colorWhite+ @");
-                                  botones[1].setAttribute('onclick', "+colorBlanco+ @");
+                                  botones[1].setAttribute('onclick', "+colorSepia+ @");
                                   botones[2].setAttribute('onclick', "+colorGris+ @");
                                   botones[3].setAttribute('onclick', "+colorNegro+ @");
                                   botones[" + x +@"].click();                                                 

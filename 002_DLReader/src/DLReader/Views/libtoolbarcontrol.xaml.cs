@@ -268,11 +268,11 @@ namespace DLReader.Views
                         Functions.DescargarLibro(id[0], temporal + "\\URLLink.acsm");
 
                         XmlElement xml = Functions.AbrirXML(temporal + "\\URLLink.acsm");
-                        XmlElement spek = Functions.TryGetXMLNode(xml, "metadata");
+                        XmlElement metadata = Functions.TryGetXMLNode(xml, "metadata");
                         // A licence file without a metadata node raises an XmlException, which is
                         // not caught in this method.
-                        if (spek == null) throw new XmlException("Fake exception");
-                        String nombreArchivo = Functions.GetXMLValue(spek, "dc:title", "") + ".acsm";
+                        if (metadata == null) throw new XmlException("Fake exception");
+                        String nombreArchivo = Functions.GetXMLValue(metadata, "dc:title", "") + ".acsm";
                         // The file name comes from dc:title with the characters Windows forbids in
                         // file names removed. For example, "A/B?" becomes "AB.acsm".
                         String nombreLibro = temporal + "\\" + String.Concat(nombreArchivo.Split(Path.GetInvalidFileNameChars()));

@@ -17,9 +17,9 @@ namespace DLReader.ViewModels.Converters
 
             // Ok maps to null so no icon is shown; a state missing from the dictionary throws
             // KeyNotFoundException.
-            String value2 = resourceDict[state];
+            String resourceKey = resourceDict[state];
             // Returns null if the resource key is not found in the application resources.
-            return value2 == null ? null : Application.Current.TryFindResource(value2);
+            return resourceKey == null ? null : Application.Current.TryFindResource(resourceKey);
 
         }
 
