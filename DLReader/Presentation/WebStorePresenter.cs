@@ -199,11 +199,9 @@ namespace DLReader.Presentation
 			{
 				// Unknown MIME types fall back to ".acsm", since the bookstore's ticket files are
 				// the usual case without a disposition header.
-				bool resolved = allowedMimeTypes.TryGetValue(downloadingState.contentType, out extension);
-				if (!resolved) extension = ".acsm";
-				fileName = downloadingState.currentTmpFileName + (resolved
-																	? extension
-																	: ".acsm");
+				if (!allowedMimeTypes.TryGetValue(downloadingState.contentType, out extension))
+					extension = ".acsm";
+				fileName = downloadingState.currentTmpFileName + extension;
 			}
 			ACSMBook potentialDuplicated = null;
 			bool duplicated = false;
