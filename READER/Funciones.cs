@@ -233,12 +233,12 @@ namespace READER
 
         public static string nombreSinExt(string nombre)
         {
-            return nombre.Substring(0, nombre.LastIndexOf(".")); ;
+            return (nombre.LastIndexOf(".") < 0) ? nombre : nombre.Substring(0, nombre.LastIndexOf(".")); ;
         }
 
         public static string Extension(string nombre)
         {
-            return nombre.Substring(nombre.LastIndexOf("."), nombre.Length - nombre.LastIndexOf(".")); ;
+            return (nombre.LastIndexOf(".") < 0) ? "" : nombre.Substring(nombre.LastIndexOf("."), nombre.Length - nombre.LastIndexOf(".")); ;
         }
 
         public static string QuitarEtiquetas(string fuente)

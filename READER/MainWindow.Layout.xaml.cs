@@ -137,35 +137,35 @@ namespace READER
             KeyDown += AppWindow_KeyDown;
             LocationChanged += Window_LocationChanged;
 
-            CommandBindings.Add(CreateCommandBinding(AddBook_CanExecute, AddBook_Executed));
-            CommandBindings.Add(CreateCommandBinding(AddBook_CanExecute, ReadRecentBook_Executed));
-            CommandBindings.Add(CreateCommandBinding(AddBook_CanExecute, SortBookByTitle_Executed));
-            CommandBindings.Add(CreateCommandBinding(AddBook_CanExecute, SortBookByAuthor_Executed));
-            CommandBindings.Add(CreateCommandBinding(AddBook_CanExecute, SortBookByPublisher_Executed));
-            CommandBindings.Add(CreateCommandBinding(AddBook_CanExecute, SortBookByLastRead_Executed));
-            CommandBindings.Add(CreateCommandBinding(AddBook_CanExecute, SortBookByPages_Executed));
-            CommandBindings.Add(CreateCommandBinding(AddBook_CanExecute, SortBookByStatus_Executed));
-            CommandBindings.Add(CreateCommandBinding(AddBook_CanExecute, SortBookByDateAdded_Executed));
-            CommandBindings.Add(CreateCommandBinding(CloseBook_CanExecute, CloseBook_Executed));
-            CommandBindings.Add(CreateCommandBinding(All_CanExecute, ExitApp_Executed));
-            CommandBindings.Add(CreateCommandBinding(OpenItemInfo_CanExecute, OpenItemInfo_Executed));
-            CommandBindings.Add(CreateCommandBinding(ViewLibrary_CanExecute, ViewasList_Executed));
-            CommandBindings.Add(CreateCommandBinding(ViewLibrary_CanExecute, ViewasThumbnail_Executed));
-            CommandBindings.Add(CreateCommandBinding(ActivateComputer_CanExecute, ActivateComputer_Executed));
-            CommandBindings.Add(CreateCommandBinding(ShowActivations_CanExecute, ShowActivations_Executed));
-            CommandBindings.Add(CreateCommandBinding(DeactivateComputer_CanExecute, DeactivateComputer_Executed));
-            CommandBindings.Add(CreateCommandBinding(AddBookshelf_CanExecute, AddBookshelf_Executed));
-            CommandBindings.Add(CreateCommandBinding(RemoveBookshelf_CanExecute, RenameBookshelf_Executed));
-            CommandBindings.Add(CreateCommandBinding(Print_CanExecute, Print_Executed));
-            CommandBindings.Add(CreateCommandBinding(All_CanExecute, ShowAbout_Executed));
-            CommandBindings.Add(CreateCommandBinding(All_CanExecute, ShowPreferences_Executed));
-            CommandBindings.Add(CreateCommandBinding(All_CanExecute, SyncToDevice_Executed));
-            CommandBindings.Add(CreateCommandBinding(LaunchHelp_CanExecute, LaunchHelp_Executed));
-            CommandBindings.Add(CreateCommandBinding(SwitchToReadingView_CanExecute, SwitchToReadingView_Executed));
-            CommandBindings.Add(CreateCommandBinding(SwitchToLibraryView_CanExecute, SwitchToLibraryView_Executed));
-            CommandBindings.Add(CreateCommandBinding(CopyAndAddBookToLibrary_CanExecute, CopyAndAddBookToLibrary_Executed));
-            CommandBindings.Add(CreateCommandBinding(GoToBookListView_CanExecute, GoToBookListView_Executed));
-            CommandBindings.Add(CreateCommandBinding(OpenExplorerInReading_CanExecute, OpenExplorerInReading_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.AddBook, AddBook_CanExecute, AddBook_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.ReadRecentBook, AddBook_CanExecute, ReadRecentBook_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.SortBookByTitle, AddBook_CanExecute, SortBookByTitle_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.SortBookByAuthor, AddBook_CanExecute, SortBookByAuthor_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.SortBookByPublisher, AddBook_CanExecute, SortBookByPublisher_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.SortBookByLastRead, AddBook_CanExecute, SortBookByLastRead_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.SortBookByPages, AddBook_CanExecute, SortBookByPages_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.SortBookByStatus, AddBook_CanExecute, SortBookByStatus_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.SortBookByDateAdded, AddBook_CanExecute, SortBookByDateAdded_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.CloseBook, CloseBook_CanExecute, CloseBook_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.ExitApp, All_CanExecute, ExitApp_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.OpenItemInfo, OpenItemInfo_CanExecute, OpenItemInfo_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.ViewasList, ViewLibrary_CanExecute, ViewasList_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.ViewasThumbnail, ViewLibrary_CanExecute, ViewasThumbnail_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.ActivateComputer, ActivateComputer_CanExecute, ActivateComputer_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.ShowActivations, ShowActivations_CanExecute, ShowActivations_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.DeactivateComputer, DeactivateComputer_CanExecute, DeactivateComputer_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.AddBookshelf, AddBookshelf_CanExecute, AddBookshelf_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.RenameBookshelf, RemoveBookshelf_CanExecute, RenameBookshelf_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.Print, Print_CanExecute, Print_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.ShowAbout, All_CanExecute, ShowAbout_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.ShowPreferences, All_CanExecute, ShowPreferences_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.SyncToDevice, All_CanExecute, SyncToDevice_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.LaunchHelp, LaunchHelp_CanExecute, LaunchHelp_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.SwitchToReadingView, SwitchToReadingView_CanExecute, SwitchToReadingView_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.SwitchToLibraryView, SwitchToLibraryView_CanExecute, SwitchToLibraryView_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.CopyAndAddBookToLibrary, CopyAndAddBookToLibrary_CanExecute, CopyAndAddBookToLibrary_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.GoToBookListView, GoToBookListView_CanExecute, GoToBookListView_Executed));
+            CommandBindings.Add(CreateCommandBinding(Commands.OpenExplorerInReading, OpenExplorerInReading_CanExecute, OpenExplorerInReading_Executed));
 
             Grid root = new Grid();
             root.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
@@ -371,11 +371,11 @@ namespace READER
             gridLastRead.ContextMenu.Items.Add(eliminarLastRead);
             // Most commands here use All_CanExecute, so on the last-read list they are always
             // enabled. Returning a loan is the exception and is gated by its own check.
-            gridLastRead.CommandBindings.Add(CreateCommandBinding(All_CanExecute, OpenBook_Executed));
-            gridLastRead.CommandBindings.Add(CreateCommandBinding(All_CanExecute, OpenItemInfo_Executed));
-            gridLastRead.CommandBindings.Add(CreateCommandBinding(All_CanExecute, RemoveBook_Executed));
-            gridLastRead.CommandBindings.Add(CreateCommandBinding(All_CanExecute, OpenExplorer_Executed));
-            gridLastRead.CommandBindings.Add(CreateCommandBinding(ReturnLastRead_CanExecute, ReturnBorrowedItem_Executed));
+            gridLastRead.CommandBindings.Add(CreateCommandBinding(Commands.OpenBook, All_CanExecute, OpenBook_Executed));
+            gridLastRead.CommandBindings.Add(CreateCommandBinding(Commands.OpenItemInfo, All_CanExecute, OpenItemInfo_Executed));
+            gridLastRead.CommandBindings.Add(CreateCommandBinding(Commands.RemoveBook, All_CanExecute, RemoveBook_Executed));
+            gridLastRead.CommandBindings.Add(CreateCommandBinding(Commands.OpenExplorer, All_CanExecute, OpenExplorer_Executed));
+            gridLastRead.CommandBindings.Add(CreateCommandBinding(Commands.ReturnBorrowedItem, ReturnLastRead_CanExecute, ReturnBorrowedItem_Executed));
             lastReadCol = new GridViewColumn();
             GridView lastReadView = new GridView();
             lastReadView.Columns.Add(lastReadCol);
@@ -386,7 +386,7 @@ namespace READER
             gridBookshelf = new Grid();
             // Bound on the bookshelf grid, not the window, so the command only resolves when
             // routed from inside the bookshelf pane.
-            gridBookshelf.CommandBindings.Add(CreateCommandBinding(RemoveBookshelf_CanExecute, RemoveBookshelf_Executed));
+            gridBookshelf.CommandBindings.Add(CreateCommandBinding(Commands.RemoveBookshelf, RemoveBookshelf_CanExecute, RemoveBookshelf_Executed));
             viewDevices = new READER.View.Devices();
             gridOptions = new Grid();
             AddNewBookshelfMenuItem = new CustomMenuItem();
@@ -471,15 +471,15 @@ namespace READER
             listView.View = booksView;
             // These bindings sit on the list itself. Commands routed from inside it are handled
             // here before they reach the window-level bindings.
-            listView.CommandBindings.Add(CreateCommandBinding(OpenBook_CanExecute, OpenBook_Executed));
-            listView.CommandBindings.Add(CreateCommandBinding(OpenBook_CanExecute, OpenItemInfo_Executed));
-            listView.CommandBindings.Add(CreateCommandBinding(RemoveBook_CanExecute, RemoveBook_Executed));
-            listView.CommandBindings.Add(CreateCommandBinding(RemoveFromBookshelf_CanExecute, RemoveFromBookshelf_Executed));
-            listView.CommandBindings.Add(CreateCommandBinding(OpenExplorer_CanExecute, OpenExplorer_Executed));
-            listView.CommandBindings.Add(CreateCommandBinding(RemoveBook_CanExecute, DeselectAll_Executed));
-            listView.CommandBindings.Add(CreateCommandBinding(CopyToBookshelf_CanExecute, CopyToBookshelf_Executed));
-            listView.CommandBindings.Add(CreateCommandBinding(CopyToComputerDevice_CanExecute, CopyToComputerDevice_Executed));
-            listView.CommandBindings.Add(CreateCommandBinding(ReturnBorrowedItem_CanExecute, ReturnBorrowedItem_Executed));
+            listView.CommandBindings.Add(CreateCommandBinding(Commands.OpenBook, OpenBook_CanExecute, OpenBook_Executed));
+            listView.CommandBindings.Add(CreateCommandBinding(Commands.OpenItemInfo, OpenBook_CanExecute, OpenItemInfo_Executed));
+            listView.CommandBindings.Add(CreateCommandBinding(Commands.RemoveBook, RemoveBook_CanExecute, RemoveBook_Executed));
+            listView.CommandBindings.Add(CreateCommandBinding(Commands.RemoveFromBookshelf, RemoveFromBookshelf_CanExecute, RemoveFromBookshelf_Executed));
+            listView.CommandBindings.Add(CreateCommandBinding(Commands.OpenExplorer, OpenExplorer_CanExecute, OpenExplorer_Executed));
+            listView.CommandBindings.Add(CreateCommandBinding(Commands.DeselectAll, RemoveBook_CanExecute, DeselectAll_Executed));
+            listView.CommandBindings.Add(CreateCommandBinding(Commands.CopyToBookshelf, CopyToBookshelf_CanExecute, CopyToBookshelf_Executed));
+            listView.CommandBindings.Add(CreateCommandBinding(Commands.CopyToComputerDevice, CopyToComputerDevice_CanExecute, CopyToComputerDevice_Executed));
+            listView.CommandBindings.Add(CreateCommandBinding(Commands.ReturnBorrowedItem, ReturnBorrowedItem_CanExecute, ReturnBorrowedItem_Executed));
 
             menuBookshelf = new MenuItem();
             menuComputerDevice = new MenuItem();
@@ -527,11 +527,11 @@ namespace READER
         }
 
         /// <summary>
-        /// Sets only the CanExecute and Executed handlers on the binding.
+        /// Binds the command to its CanExecute and Executed handlers.
         /// </summary>
-        private static CommandBinding CreateCommandBinding(CanExecuteRoutedEventHandler canExecute, ExecutedRoutedEventHandler executed)
+        private static CommandBinding CreateCommandBinding(ICommand command, CanExecuteRoutedEventHandler canExecute, ExecutedRoutedEventHandler executed)
         {
-            CommandBinding binding = new CommandBinding();
+            CommandBinding binding = new CommandBinding(command);
             binding.CanExecute += canExecute;
             binding.Executed += executed;
             return binding;

@@ -178,13 +178,6 @@ class Handler(BaseHTTPRequestHandler):
         user, sid = self.session(lib)
         if not rest:
             return self.send(200, home_page(lib, user), "text/html; charset=utf-8")
-        if rest == ["login"]:
-            uid = check_login(lib, q.get("user", ""), q.get("pass", ""))
-            if uid is None:
-                return self.send(401, {"error": "wrong user or password"})
-            sid = secrets.token_hex(16)
-            SESSIONS[sid] = (lib, uid)
-            return self.send(200, {"session": sid, "user": uid}, headers=[("Set-Cookie", "JSESSIONID=%s; Path=/; HttpOnly" % sid)])
         if rest == ["loans"]:
             if user is None:
                 return self.send(401, {"error": "not signed in"})
@@ -206,6 +199,20 @@ class Handler(BaseHTTPRequestHandler):
             title = DATA["books"][loan["recordId"]]["title"]
             return self.send(200, page(title, "<p>On-line reading (stand-in): %s.</p>" % html.escape(title)), "text/html; charset=utf-8")
         return self.send(404, {"error": "not found"})
+
+    def do_POST(self):
+        """Sign-in: the form user=..&pass=.. (Functions.UserLogin) posted to the library's /login."""
+        parts = urlsplit(self.path).path.strip("/").split("/")
+        if len(parts) != 3 or parts[0] != "lib" or parts[1] not in LIBS or parts[2] != "login":
+            return self.send(404, {"error": "not found"})
+        body = self.rfile.read(int(self.headers.get("Content-Length") or 0)).decode("utf-8")
+        form = {k: v[0] for k, v in parse_qs(body, keep_blank_values=True).items()}
+        uid = check_login(parts[1], form.get("user", ""), form.get("pass", ""))
+        if uid is None:
+            return self.send(401, {"error": "wrong user or password"})
+        sid = secrets.token_hex(16)
+        SESSIONS[sid] = (parts[1], uid)
+        return self.send(200, {"session": sid, "user": uid}, headers=[("Set-Cookie", "JSESSIONID=%s; Path=/; HttpOnly" % sid)])
 
 def main():
     global BASE

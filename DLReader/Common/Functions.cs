@@ -28,15 +28,15 @@ namespace DLReader.Common
         public static string nombreSinExt(string nombre)
         {
             int x = nombre.Length - 1;
-            while (nombre[x] != '.') { x--; }
-            return nombre.Substring(0, x);
+            while (x >= 0 && nombre[x] != '.') { x--; }
+            return (x < 0) ? nombre : nombre.Substring(0, x);
         }
 
         public static string Extension(string nombre)
         {
             int x = 0; int y = nombre.Length - 1;
-            while (nombre[y] != '.') { y--; x++; }
-            return nombre.Substring(y, (x + 1));
+            while (y >= 0 && nombre[y] != '.') { y--; x++; }
+            return (y < 0) ? "" : nombre.Substring(y, (x + 1));
         }
 
         public static void actualizarTokens(string recursos, ActivationManager activationManager)
@@ -196,9 +196,12 @@ namespace DLReader.Common
 
         public static int UserLogin(string user, string password, string url)
         {
-            string surl = url + Recursos.LoginUrl + "user=" + Uri.EscapeDataString(user ?? "") + "&pass=" + Uri.EscapeDataString(password ?? "");
+            string surl = url + Recursos.LoginUrl;
+            byte[] form = System.Text.Encoding.UTF8.GetBytes("user=" + Uri.EscapeDataString(user ?? "") + "&pass=" + Uri.EscapeDataString(password ?? ""));
             CookieContainer newsCookieJar = new CookieContainer();
             HttpWebRequest myRequest = (HttpWebRequest)WebRequest.Create(surl);
+            myRequest.Method = "POST";
+            myRequest.ContentType = "application/x-www-form-urlencoded";
             myRequest.CookieContainer = newsCookieJar;
             myRequest.Timeout = 15000;
             myRequest.UserAgent = "ie";
@@ -206,6 +209,7 @@ namespace DLReader.Common
             myRequest.CachePolicy = noCachePolicy;
             try
             {
+                using (Stream body = myRequest.GetRequestStream()) body.Write(form, 0, form.Length);
                 HttpWebResponse myResponse = (HttpWebResponse)myRequest.GetResponse();
                 App.galleta = newsCookieJar.GetCookies(new Uri(url));
                 myResponse.Close();

@@ -168,7 +168,7 @@ namespace READER.Model
         public bool LoadLibrary()
         {
             IntPtr libraryHandle;
-            RET_CODE retCode = RMSDK_API.library_load(0, out libraryHandle);
+            RET_CODE retCode = RMSDK_API.library_load(IntPtr.Zero, out libraryHandle);
 
             return retCode == RET_CODE.SUCCESS;
         }

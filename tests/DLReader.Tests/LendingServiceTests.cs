@@ -35,10 +35,18 @@ namespace DLReader.Tests
             }
         }
 
-        public static string Get(string url, CookieContainer cookies = null)
+        // With a form, a POST of it, as Functions.UserLogin signs in.
+        public static string Get(string url, CookieContainer cookies = null, string form = null)
         {
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.CookieContainer = cookies;
+            if (form != null)
+            {
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                using (var writer = new StreamWriter(request.GetRequestStream()))
+                    writer.Write(form);
+            }
             using (var response = request.GetResponse())
             using (var reader = new StreamReader(response.GetResponseStream()))
                 return reader.ReadToEnd();
@@ -97,7 +105,7 @@ namespace DLReader.Tests
         {
             string url = LendingService.Url + "/lib/" + library, answer;
             var cookies = new CookieContainer();
-            LendingService.Get(url + Recursos.LoginUrl + "user=" + user + "&pass=" + password, cookies);
+            LendingService.Get(url + Recursos.LoginUrl, cookies, "user=" + user + "&pass=" + password);
             answer = LendingService.Get(url + Recursos.synchronizeLoanUrl, cookies);
 
             object loans = null;

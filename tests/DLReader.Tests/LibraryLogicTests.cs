@@ -100,5 +100,14 @@ namespace DLReader.Tests
             // At the same time, the book opened then comes before the one added then.
             Assert.Equal(new[] { later, opened, added, future }, books);
         }
+
+        [Fact]
+        public void AFileNameSplitsAtItsLastDotAndANameWithoutOneHasNoExtension()
+        {
+            Assert.Equal("libro.v2", Functions.nombreSinExt("libro.v2.epub"));
+            Assert.Equal(".epub", Functions.Extension("libro.v2.epub"));
+            Assert.Equal("LEEME", Functions.nombreSinExt("LEEME"));
+            Assert.Equal("", Functions.Extension("LEEME"));
+        }
     }
 }

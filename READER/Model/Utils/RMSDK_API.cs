@@ -57,7 +57,7 @@ namespace READER.Model.Utils
         /// value as unusable.
         /// </summary>
         [DllImport("rmsdk_wrapper.dll")]
-        public static extern RET_CODE library_load(/* LibraryPartition* */ uint partition, ref IntPtr handle);
+        public static extern RET_CODE library_load(/* LibraryPartition* */ IntPtr partition, ref IntPtr handle);
 
         #region consumer library functions
 
@@ -1054,9 +1054,9 @@ namespace READER.Model.Utils
         // Description: Return the context of a search result indicated by the given handle See reader_findAllText for detailed info about search result. The source job lies on the caller. Continued calling of this API with same handle will return the same context.
         // Parameters:
         // handle: The access point to the reader object instance.
-        // Return Value: The content buffer.  
+        // Return Value: The content buffer, owned by the native side: read it with Marshal.PtrToStringAnsi and do not free it.
         [DllImport("rmsdk_wrapper.dll")]
-        public static extern string reader_getSearchResultContext(IntPtr handle);
+        public static extern IntPtr reader_getSearchResultContext(IntPtr handle);
 
         // Description: Return the index of the first character of matched string to the beginning of the context of a search result. The source job lies on the caller. Continued calling of this API with same handle will return the same match index.
         // Parameters:
